@@ -1,0 +1,14 @@
+using torneTec.BusNavigator.Automation.Configuration.Internal;
+
+namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.InternalInterface
+{
+    /// <summary>
+    /// How a signal's value is controlled with respect to its mode.
+    /// </summary>
+    public enum SignalMode
+    {
+        ModeManager,
+        ModeIndependet,
+        ModeDependent
+    }
+}

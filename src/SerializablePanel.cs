@@ -1,0 +1,45 @@
+using torneTec.Visualization.Instruments.VariableGrid.Common;
+using torneTec.Visualization.Layouter;
+using System;
+using System.Drawing;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+
+
+namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
+{
+    [Serializable]
+    public class SerializablePanel : Panel, ISerializable, IQueryHitPointEx
+    {
+        public SerializablePanel()
+            : base()
+        { }
+
+        /// <summary>
+        /// Restores only the single child that was saved; a null entry leaves the panel empty.
+        /// </summary>
+        public SerializablePanel(SerializationInfo info, StreamingContext context)
+        {
+            Control child = (Control)info.GetValue("Control", typeof(Control));
+            if (child != null)
+            {
+                this.Controls.Add(child);
+            }
+        }
+        /// <summary>
+        /// Only the first child control is saved; any further children are dropped on
+        /// serialization.
+        /// </summary>
+        public void GetObjectData(SerializationInfo info, StreamingContext context) => info.AddValue("Control", Controls.Count > 0 ? Controls[0] as System.Windows.Forms.Control : null);
+
+        public InstrRegionType QueryHitPointEx(Point point)
+        {
+            // Points inside the client area count as the left region and all others as the bottom
+            // region, so callers see only these two results.
+            if (ClientRectangle.Contains(point))
+                return InstrRegionType.Left;
+            else
+                return InstrRegionType.Bottom;
+        }
+    }
+}
