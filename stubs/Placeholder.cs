@@ -1,0 +1,1 @@
+// Stand-in for the host application: entry file of the stand-in library.
