@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using torneTec.Visualization.Instruments.ArrayInstruments;
 using torneTec.Visualization.Layouter;
-using torneTec.VisualInstruments.Interfaces;
 using torneTec.BusNavigator.Automation.Internal;
 using torneTec.Visualization.Instruments.VariableGrid.API;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Messages;

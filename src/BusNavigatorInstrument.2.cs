@@ -3,11 +3,9 @@ using torneTec.Visualization.Instruments.ArrayInstruments;
 using System.Runtime.Serialization;
 using torneTec.Visualization.Layouter;
 using System.Runtime.InteropServices;
-using torneTec.VisualInstruments.Interfaces;
 using torneTec.BusNavigator.Automation.Internal;
 using torneTec.Visualization.Instruments.VariableGrid.API;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Messages;
-using torneTec.Visualization.Common.Wrappers;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Common;
 
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument

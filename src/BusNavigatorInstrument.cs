@@ -1272,7 +1272,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             }
         }
 
-        public override ContextMenuStrip GetContextMenu(Point point)
+        public override ContextMenuStrip GetContextMenu(System.Drawing.Point point)
         {
             ContextMenuStrip menu = base.GetContextMenu(point);
             
@@ -1335,7 +1335,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             return ContextMenuStripMerger.Merge(menu, menuToMerge, false);
         }
 
-        public override ContextMenuStrip GetContextMenuDragDrop(Point point, DragEventArgs dragEventArgs)
+        public override ContextMenuStrip GetContextMenuDragDrop(System.Drawing.Point point, DragEventArgs dragEventArgs)
         {
             // The base of this menu comes from the parent instrument, so base.Parent must be a
             // ConnectableInstrument here.
@@ -1740,7 +1740,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             // Drop targets are searched from the innermost child under the cursor outward. If no
             // child accepts, the connection object takes clipboard-supported data when full
             // features are enabled; otherwise the drop goes to the parent instrument.
-            IDropTarget foundTarget = SearchRelevantDropTarget(m_Panel, m_Panel.PointToClient(new Point(e.X, e.Y)), e.Data);
+            IDropTarget foundTarget = SearchRelevantDropTarget(m_Panel, m_Panel.PointToClient(new System.Drawing.Point(e.X, e.Y)), e.Data);
             if (foundTarget != null)
             {
                 return foundTarget;
@@ -1860,6 +1860,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             item = null;
             selectionContext = null;
             isDeserialisating = false;
+            serializationVersion = null;
 
             // New root element and panel are built, then attached through Initialize. The
             // connection object is readonly and stays the same instance across a reset.
@@ -1960,14 +1961,14 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         // baseControl's parent. The point is converted into each control's client coordinates. The
         // first control that reports a region other than irRegNone decides. If none does, the
         // result is irRegOutside.
-        private static InstrRegionType SearchHitPoint(Control baseControl, Point p)
+        private static InstrRegionType SearchHitPoint(Control baseControl, System.Drawing.Point p)
         {
             Control c;
           
             c = GetLeafControl(baseControl, p);
             for (Control cc = c; cc != null && cc != baseControl.Parent; cc = cc.Parent)
             {
-                Point pp = cc.PointToClient(baseControl.PointToScreen(p));
+                System.Drawing.Point pp = cc.PointToClient(baseControl.PointToScreen(p));
 
                 if (cc is torneTec.Visualization.Instruments.VariableGrid.Common.IQueryHitPointEx)
                 {
@@ -1981,7 +1982,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             return InstrRegionType.irRegOutside;
         }
 
-        public override InstrRegionType QueryHitPointEx(Point point)
+        public override InstrRegionType QueryHitPointEx(System.Drawing.Point point)
         {
             // Points outside ClientPosition return irRegNone. Inside, the border is asked first
             // and the panel next. A hidden panel, or no region found, yields irRegOutside.
@@ -2033,7 +2034,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             }
         }
 
-        protected override void PreFilterMessage(Message msg, ref bool terminate)
+        protected override void PreFilterMessage(System.Windows.Forms.Message msg, ref bool terminate)
         {
             // While a cell editor is active (editingControl set), key messages bypass the
             // instrument's own filtering. They are dispatched straight to their window and
@@ -2081,7 +2082,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             
         }
 
-        protected override void OnWindowMessage(Message msg)
+        protected override void OnWindowMessage(System.Windows.Forms.Message msg)
         {
             base.OnWindowMessage(msg);
 
@@ -2187,7 +2188,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         /// </summary>
         /// <param name="p">The point.</param>
         /// <returns></returns>
-        internal IVariableAccessCell GetVariableAccessCell(Point p)
+        internal IVariableAccessCell GetVariableAccessCell(System.Drawing.Point p)
         {
             // The instrument point is mapped to panel coordinates to find the leaf, then to the
             // grid's own coordinates for the cell lookup. Only a VariableGrid leaf can yield a
@@ -2209,7 +2210,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         /// <param name="p">The p.</param>
         /// <param name="obj"></param>
         /// <returns></returns>
-        private IDropTarget SearchRelevantDropTarget(Control baseControl, Point p, IDataObject obj)
+        private IDropTarget SearchRelevantDropTarget(Control baseControl, System.Drawing.Point p, IDataObject obj)
         {
             Control c;
             
@@ -2220,7 +2221,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             {
                 if (cc is IExtendedDropTarget)
                 {
-                    Point pp = cc.PointToClient(baseControl.PointToScreen(p));
+                    System.Drawing.Point pp = cc.PointToClient(baseControl.PointToScreen(p));
 
                     if (((IExtendedDropTarget)cc).Accept(obj,pp))
                     {
@@ -2235,7 +2236,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         // Descends through GetChildAtPoint, converting the point into each child's client
         // coordinates on the way. It stops at the first DataGridView, so the grid itself is
         // returned and none of the controls inside it.
-        private static Control GetLeafControl(Control baseControl, Point p)
+        private static Control GetLeafControl(Control baseControl, System.Drawing.Point p)
         {
             Control baseControl2 = baseControl;
             for (Control cc = baseControl2.GetChildAtPoint(p); (cc != null) &&

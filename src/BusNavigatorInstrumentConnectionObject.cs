@@ -9,8 +9,6 @@ using torneTec.Visualization.Instruments.VariableGrid;
 using torneTec.Visualization.Instruments.VariableGrid.API;
 using torneTec.Visualization.Instruments.VariableGrid.AdapterInterface;
 using torneTec.Visualization.Instruments.VariableGrid.Common;
-using torneTec.Visualization.Instruments.VariableGrid.Const;
-using torneTec.Visualization.Instruments.VariableGrid.Messages;
 using torneTec.Visualization.Layouter;
 using System;
 using System.Collections.Generic;
@@ -290,6 +288,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
 
 		private void ColorChanged(object sender, EventArgs e)
 		{
+			if (GlobalColorsChangedEvent != null)
+			{
+				GlobalColorsChangedEvent();
+			}
 		}
 		private void GlobalNumericOutputFontChanged()
 		{

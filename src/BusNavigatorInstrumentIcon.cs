@@ -19,7 +19,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
     {
       // The native handle is destroyed before the managed Icon is disposed; calling Dispose twice
       // throws because m_Icon is null afterwards.
-      Win32Native.User32.DestroyIcon(m_Icon.Handle);
+      torneTec.Common.Interop.Win32Native.User32.DestroyIcon(m_Icon.Handle);
       m_Icon.Dispose();
       m_Icon = null;
     }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 
-using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CAN;
-using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LIN;
 using torneTec.BusNavigator.Automation.Internal;
 using torneTec.Visualization.Instruments;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Common;

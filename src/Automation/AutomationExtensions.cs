@@ -43,22 +43,22 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 case BusCellType.Empty:
                     return Instruments.VariableGrid.API.CellType.Empty;
-                case BusCellType.NonStateSignal:
-                    return Instruments.VariableGrid.API.CellType.NonStateSignal;
-                case BusCellType.StateLamp:
-                    return Instruments.VariableGrid.API.CellType.StateLamp;
-                case BusCellType.StateSignal:
-                    return Instruments.VariableGrid.API.CellType.StateSignal;
-                case BusCellType.CellArray:
-                    return Instruments.VariableGrid.API.CellType.CellArray;
-                case BusCellType.NamedGroup:
-                    return Instruments.VariableGrid.API.CellType.NamedGroup;
-                case BusCellType.Graphic:
-                    return Instruments.VariableGrid.API.CellType.Graphic;
-                case BusCellType.DisplayLamp:
-                    return Instruments.VariableGrid.API.CellType.DisplayLamp;
-                case BusCellType.BitMap:
-                    return Instruments.VariableGrid.API.CellType.BitMap;
+                case BusCellType.Text:
+                    return Instruments.VariableGrid.API.CellType.ctText;
+                case BusCellType.MultiStateLED:
+                    return Instruments.VariableGrid.API.CellType.ctMultiStateLED;
+                case BusCellType.MultiStateBackgroundLED:
+                    return Instruments.VariableGrid.API.CellType.ctMultiStateBackgroundLED;
+                case BusCellType.AlphaNumericInput:
+                    return Instruments.VariableGrid.API.CellType.ctAlphaNumericInput;
+                case BusCellType.SelectionBox:
+                    return Instruments.VariableGrid.API.CellType.ctSelectionBox;
+                case BusCellType.CheckBox:
+                    return Instruments.VariableGrid.API.CellType.ctCheckBox;
+                case BusCellType.PushButton:
+                    return Instruments.VariableGrid.API.CellType.ctPushButton;
+                case BusCellType.SelectionDisplay:
+                    return Instruments.VariableGrid.API.CellType.ctSelectionDisplay;
                 case BusCellType.AlphaNumericDisplay:
                     return Instruments.VariableGrid.API.CellType.AlphaNumericDisplay;
                 default:
@@ -76,22 +76,22 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 case CellType.Empty:
                     return BusCellType.Empty;
-                case CellType.NonStateSignal:
-                    return BusCellType.NonStateSignal;
-                case CellType.StateLamp:
-                    return BusCellType.StateLamp;
-                case CellType.StateSignal:
-                    return BusCellType.StateSignal;
-                case CellType.CellArray:
-                    return BusCellType.CellArray;
-                case CellType.NamedGroup:
-                    return BusCellType.NamedGroup;
-                case CellType.Graphic:
-                    return BusCellType.Graphic;
-                case CellType.DisplayLamp:
-                    return BusCellType.DisplayLamp;
-                case CellType.BitMap:
-                    return BusCellType.BitMap;
+                case CellType.ctText:
+                    return BusCellType.Text;
+                case CellType.ctMultiStateLED:
+                    return BusCellType.MultiStateLED;
+                case CellType.ctMultiStateBackgroundLED:
+                    return BusCellType.MultiStateBackgroundLED;
+                case CellType.ctAlphaNumericInput:
+                    return BusCellType.AlphaNumericInput;
+                case CellType.ctSelectionBox:
+                    return BusCellType.SelectionBox;
+                case CellType.ctCheckBox:
+                    return BusCellType.CheckBox;
+                case CellType.ctPushButton:
+                    return BusCellType.PushButton;
+                case CellType.ctSelectionDisplay:
+                    return BusCellType.SelectionDisplay;
                 case CellType.AlphaNumericDisplay:
                     return BusCellType.AlphaNumericDisplay;
                 default:

@@ -8,7 +8,6 @@ using torneTec.Visualization.Automation.Internal;
 using torneTec.ToolAutomation.ControlDeskNG;
 using torneTec.ToolAutomation.ControlDeskNG.Internal;
 
-using IActualizableCell = torneTec.Visualization.Instruments.VariableGrid.API.IActualizableCell;
 using IAlphaNumericDisplayCell = torneTec.Visualization.Instruments.VariableGrid.API.IAlphaNumericDisplayCell;
 using ICell = torneTec.Visualization.Instruments.VariableGrid.API.ICell;
 

@@ -1,6 +1,5 @@
 using torneTec.Common.Automation;
 using torneTec.Common.Automation.Enums;
-using torneTec.ToolAutomation.Common;
 using torneTec.ToolAutomation.ControlDeskNG;
 using torneTec.ToolAutomation.ControlDeskNG.Internal;
 using torneTec.Visualization.Automation.Internal;

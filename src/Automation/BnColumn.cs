@@ -5,7 +5,6 @@ using IVG = torneTec.Visualization.Instruments.VariableGrid;
 using VIAPI = torneTec.Visualization.Instruments.VariableGrid.API;
 using System.Runtime.InteropServices;
 using torneTec.Common.Automation;
-using torneTec.Common.Exceptions;
 using COCDNGASLX = torneTec.ToolAutomation.ControlDeskNG;
 using COCDNGASLXInternal = torneTec.ToolAutomation.ControlDeskNG.Internal;
 

@@ -113,7 +113,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 // Row is resolved first and Column second, so an index out of range fails in the
                 // rows collection or the cells collection.
-                return this.Rows[Row].ChangeCellType(Column, type);
+                return this.Rows.Item(Row).ChangeCellType(Column, type);
             }
             else
             {
@@ -131,7 +131,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         public object GetCell(int Column, int Row)
         {
             // Arguments are given as (Column, Row), but the lookup runs row first and then cell.
-            return this.Rows[Row].Cells[Column];
+            return this.Rows.Item(Row).Cells.Item(Column);
         }
 
         public int Height

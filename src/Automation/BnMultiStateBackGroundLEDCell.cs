@@ -192,19 +192,19 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 ((ISupportsValueAsObjectInternal)this).Value = value;
             }    
         }
-        Common.Automation.Enums.WriteMode IBnMultiStateBackgroundLEDCell.WriteMode
+        torneTec.Common.Automation.Enums.WriteMode IBnMultiStateBackgroundLEDCell.WriteMode
         {
             get
             {
                 return m_STAInvoker.InvokeRequired ?
-                     m_STAInvoker.Call((STAInvoker.STACallWrapper<Common.Automation.Enums.WriteMode>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<Common.Automation.Enums.WriteMode>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnMultiStateBackgroundLEDCell.get_WriteMode")) :
+                     m_STAInvoker.Call((STAInvoker.STACallWrapper<torneTec.Common.Automation.Enums.WriteMode>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<torneTec.Common.Automation.Enums.WriteMode>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnMultiStateBackgroundLEDCell.get_WriteMode")) :
                     ((ISupportsWriteModeInternal)this).WriteMode;
             }
             set
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    m_STAInvoker.Call((STAInvoker.STACallWrapperVoid<Common.Automation.Enums.WriteMode>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapperVoid<Common.Automation.Enums.WriteMode>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnMultiStateBackgroundLEDCell.set_WriteMode"), value);
+                    m_STAInvoker.Call((STAInvoker.STACallWrapperVoid<torneTec.Common.Automation.Enums.WriteMode>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapperVoid<torneTec.Common.Automation.Enums.WriteMode>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnMultiStateBackgroundLEDCell.set_WriteMode"), value);
                     return;
                 }
                 ((ISupportsWriteModeInternal)this).WriteMode= value;

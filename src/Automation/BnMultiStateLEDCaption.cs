@@ -10,14 +10,10 @@ using torneTec.ToolAutomation.ControlDeskNG.Internal;
 using torneTec.Visualization.Automation;
 using torneTec.Visualization.Automation.Internal;
 
-using torneTec.Visualization.Instruments.BusNavigatorInstrument.BuildingBlocks;
 
 using torneTec.Visualization.Instruments.VariableGrid;
 using torneTec.Visualization.Instruments.VariableGrid.API;
-using torneTec.Visualization.Instruments.VariableGrid.Core;
 
-using torneTec.Visualization.Instruments.Fundamentals;
-using torneTec.Visualization.Instruments.Fundamentals.AdditionalInstructions;
 
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
 {

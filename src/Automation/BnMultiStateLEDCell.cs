@@ -1,14 +1,11 @@
 using torneTec.Common.Automation;
 using torneTec.Common.Automation.Enums;
-using torneTec.RuntimeUI.AutomationGateway.Common.Interfaces;
 using torneTec.ToolAutomation.ControlDeskNG;
 using torneTec.ToolAutomation.ControlDeskNG.Internal;
 using torneTec.Visualization.Automation;
 using torneTec.Visualization.Automation.Internal;
-using torneTec.Visualization.Instruments.BusNavigatorInstrument.Instrument;
 using torneTec.Visualization.Instruments.VariableGrid.API;
 using torneTec.Visualization.Instruments.VariableGrid.Instrument.Automation;
-using torneTec.Visualization.Instruments.VariableGrid.Instrument.Automation.API.v3_0;
 using System;
 using System.Runtime.InteropServices;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-using torneTec.Runtime.InterfaceDefinitions.InterfaceTypes.VariableGridDefines;
 using torneTec.Visualization.Automation;
 using torneTec.Common.Automation.Enums;
 using COCDNGASLX = torneTec.ToolAutomation.ControlDeskNG;
@@ -10,10 +9,7 @@ using VI = torneTec.Visualization.Instruments;
 using VIAPI = torneTec.Visualization.Instruments.VariableGrid.API;
 using torneTec.Visualization.Automation.Internal;
 using torneTec.Common.Automation;
-using torneTec.Visualization.Instruments.VariableGrid.PathDefinitions;
 using torneTec.Visualization.Instruments.VariableGrid;
-using torneTec.Common.Exceptions;
-using torneTec.DataModels.Conversion;
 using torneTec.ToolAutomation.ControlDeskNG.Internal;
 
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation

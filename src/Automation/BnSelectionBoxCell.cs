@@ -42,7 +42,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         #endregion Constructors/Destructors
         // Properties ------------------------------------------------------------------------------
 
-        private new torneTec.Visualization.Instruments.VariableGrid.API.ISelectionBoxCell Cell { get { return (torneTec.Visualization.Instruments.VariableGrid.API.ISelectionBoxCell)((BnVariableAccessCell)this).Cell; } }
+        private new torneTec.Visualization.Instruments.VariableGrid.API.ISelectionBoxCell Cell { get { return (torneTec.Visualization.Instruments.VariableGrid.API.ISelectionBoxCell)base.Cell; } }
         #region IBnSelectionItemsCell
 
         public torneTec.ToolAutomation.ControlDeskNG.Internal.IBnSelectionItemsInternal Items

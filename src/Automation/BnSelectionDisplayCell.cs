@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using torneTec.Common.Automation.STAInvoker;
+using static torneTec.Common.Automation.STAInvoker;
 using torneTec.ToolAutomation.ControlDeskNG;
 using torneTec.ToolAutomation.ControlDeskNG.Internal;
 using torneTec.Visualization.Automation;
@@ -35,7 +35,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// Each cell owns its invoker. It is a field initializer, so it is set before the base
         /// constructor runs.
         /// </summary>
-        private STAInvoker m_STAInvoker = new STAInvoker();
+        private torneTec.Common.Automation.STAInvoker m_STAInvoker = new torneTec.Common.Automation.STAInvoker();
 
         #region Constructor
         public BnSelectionDisplayCell(ICell cell, IParentCollectionIndexOfAccess<ICell> access)

@@ -18,7 +18,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
     [ClassInterface(ClassInterfaceType.None),
      ComDefaultInterface(typeof(ToolAutomation.ControlDeskNG.IBnTextCaption)),
      ComVisible(true)]
-    public class BnTextCaption : BnCaption, IBnTextCaptionInternal
+    public class BnTextCaption : BnCaption, IBnTextCaptionInternal, IBnLabelableInternal, IBnTextCaption
     {
         /// <summary>
         /// This invoker decides whether a call must be moved onto the STA thread that owns the

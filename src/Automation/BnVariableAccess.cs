@@ -3,13 +3,10 @@ using torneTec.Common.VariableAccessLib;
 using torneTec.Visualization.Automation;
 using torneTec.Visualization.Automation.Internal;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation;
-using torneTec.Visualization.Instruments.BusNavigatorInstrument.Instrument;
 using torneTec.Visualization.Instruments.VariableGrid.API;
-using torneTec.Visualization.Instruments.VariableGrid.API.v2_0;
 using torneTec.Visualization.Instruments.VariableGrid.Instrument.Automation;
 using System;
 using torneTec.ToolAutomation.ControlDeskNG.Internal;
-using torneTec.RuntimeUI.AutomationGateway.Common.Interfaces;
 
 
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation

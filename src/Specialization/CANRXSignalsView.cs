@@ -7,7 +7,6 @@ using torneTec.BusNavigator.Automation;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Configuration;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CANImplementation;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Common;
-using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Abstraction;
 using System.Windows.Forms;
 using torneTec.BusNavigator.Accessor;
 

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Configuration;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CANImplementation;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Common;
-using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Abstraction;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.InternalInterface;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.GenericImplementation;
 using torneTec.BusNavigator.Accessor;
@@ -39,7 +38,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
     /// null accessor list is rejected.
     /// </summary>
     protected override bool Accept(object clipBoard) {
-      IBnServiceProvider serviceProvider = ServiceProviderHelper.GetService();
+      IBusAccessManager serviceProvider = ServiceProviderHelper.GetService();
       IEnumerable<IItemAccessor> accessors = serviceProvider.GetAccessors<IBnPhysicalSignal>((IDataObject)clipBoard);
       if (accessors != null && accessors.Count() > 0)
       {

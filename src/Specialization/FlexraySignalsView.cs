@@ -82,9 +82,9 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
                     // the sorted union. Example: instrument [Name, Value] and signal [MessageName,
                     // Name, Unit] give diff [MessageName, Unit], and allColumns ordered by
                     // SignalColumnComparer.
-                    List<Generator.Configuration.SignalColumnType> diffColumns = columnsSignal.GetDifference(columnsInstrument);
+                    List<Generator.Configuration.SignalColumnType> diffColumns = DragNDropHelper.GetDifference(columnsSignal, columnsInstrument);
                     IComparer<Generator.Configuration.SignalColumnType> comparer = new SignalColumnComparer();
-                    List<Generator.Configuration.SignalColumnType> allColumns = columnsInstrument.GetSuperset<Generator.Configuration.SignalColumnType>(columnsSignal, comparer);
+                    List<Generator.Configuration.SignalColumnType> allColumns = DragNDropHelper.GetSuperset<Generator.Configuration.SignalColumnType>(columnsInstrument, columnsSignal, comparer);
 
                     IGridAccessor accessor = new VariableGridLayouter2(this);
                     IRenderer renderer = new VariableGridRenderer(accessor, InstrumentAccess);
@@ -163,7 +163,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
 
                 accessor.InitPosition();
 
-                IEnumerable<IBnFlexRayPhysicalSignal> signals = FlexraySignalRowGenerator.GetSignals(message);
+                IEnumerable<IBnFlexRayPhysicalSignal> signals = FlexraySignalRowGenerator.GetSignals(message).Cast<IBnFlexRayPhysicalSignal>();
 
                 foreach (IBnFlexRayPhysicalSignal signal in signals)
                 {

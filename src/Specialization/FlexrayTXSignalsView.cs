@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using torneTec.Visualization.Instruments.VariableGrid.API;
-using torneTec.Visualization.Instruments.VariableGrid.PathDefinitions;
 using torneTec.BusNavigator.Automation.Internal;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.FlexrayImplementation;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Configuration;

@@ -49,7 +49,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
         private int insertionRow = -1;
 
         protected SignalsView(ISplitElement changee, IBnMessage m)
-            : base(changee.ParentContainer, changee.InstrumentAccess, changee.ControlContainer)
+            : base(changee.ParentContainer, changee.InstrumentAccess, ((SplitElement)changee).ControlContainer)
         {
             // Swaps this view into the split element before the grid is initialised.
             changee.ChangeTo(this);

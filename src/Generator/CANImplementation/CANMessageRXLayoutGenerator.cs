@@ -2,7 +2,6 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
 {
     using System.Collections.Generic;
     using torneTec.BusNavigator.Automation;
-    using Generic;
     using Common;
     using Specialization;
     using torneTec.BusNavigator.Automation.Internal;

@@ -681,7 +681,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
 		{
             // Cycle time is placed only for INPUT or DISPLAY types, compared without regard to
             // case. Other types leave no column.
-            if (!string.IsNullOrEmpty(config.CyclicTrcPath) && ((IBnCANMessageVariableInfo)txVariableInfo).CycleTime != null)
+            if (!string.IsNullOrEmpty(config.CycleTimeTrcPath) && ((IBnCANMessageVariableInfo)txVariableInfo).CycleTime != null)
 			{
                 if(((IBnCANMessageVariableInfo)txVariableInfo).CycleTime.Type.ToUpper()=="INPUT" || ((IBnCANMessageVariableInfo)txVariableInfo).CycleTime.Type.ToUpper()=="DISPLAY")
                 {

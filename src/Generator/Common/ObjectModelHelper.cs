@@ -10,8 +10,6 @@ using torneTec.BusNavigator.Automation;
 using torneTec.BusNavigator.Automation.Internal;
 using torneTec.BusNavigator.BusConfigurationDocument.InternalInterfaces;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.InternalInterface;
-using torneTec.Visualization.Instruments.Design.Controls.VariableGrid;
-using torneTec.Visualization.Instruments.VariableGrid.Controls;
 
 #endregion
 
@@ -103,7 +101,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         /// <param name="iBnDataSources">The i bn data sources.</param>
         /// <param name="sourceName">Name of the source.</param>
         /// <returns></returns>
-        public static IBnDataSource GetDataSource(IBnDataSources iBnDataSources, string sourceName)
+        public static IBnDataSource GetDataSource(this IBnDataSources iBnDataSources, string sourceName)
         {
             IBnDataSource iBnDataSource = null;
             // The name comparison ignores case. The loop never breaks, so when several sources
@@ -471,7 +469,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         /// <typeparam name="T"></typeparam>
         /// <param name="o">The o.</param>
         /// <returns></returns>
-        public static T GetParent<T>(object o) where T : class
+        public static T GetParent<T>(this object o) where T : class
         {
             // Unlike GetFirstParent, this keeps climbing past the first T ancestor and returns the
             // outermost T in an unbroken run of T parents. For example, if a matrix is nested in a

@@ -226,7 +226,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Ge
         {
             // Signals relevant to the mode are drawn in light blue and signals independent of the
             // mode are drawn plain. Any other mode gets an LED label driven by mmVar at ModeIndex.
-            if(Mode == SignalMode.RelevantForMode)
+            if(Mode == SignalMode.ModeManager)
             {
                 renderer.AddLabel(SignalName, Color.LightBlue);
             }

@@ -1,5 +1,4 @@
 using torneTec.Visualization.Instruments.VariableGrid.API;
-using torneTec.BusNavigator.Automation.Configuration.Internal;
 using torneTec.BusNavigator.Automation.Internal;
 
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.InternalInterface

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using torneTec.Visualization.Instruments.VariableGrid.API;
-using torneTec.BusNavigator.Automation.Configuration.Internal;
 using torneTec.BusNavigator.Automation.Internal;
 
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.InternalInterface

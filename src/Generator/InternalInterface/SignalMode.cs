@@ -1,4 +1,3 @@
-using torneTec.BusNavigator.Automation.Configuration.Internal;
 
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.InternalInterface
 {

@@ -55,12 +55,12 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
             LinearVerticalLayout layout=CreateLayout(tracker,creator,message);
             IBnVariable controllerInfo = ObjectModelHelper.GetControllerInfo(message);
             // The controller LED caption is shown only when a controller variable with a trace
-            // path exists. Otherwise the group heading is not created.
+            // path exists. Otherwise the group heading is plain text.
             if (controllerInfo != null && !string.IsNullOrEmpty(controllerInfo.TrcPath)) {
                 layout.NewGroup(new MultiStateLEDCaptionParams(ObjectModelHelper.GetControllerInfo(message), string.Format(Resources.DISPLAYNAME_LIN_TX_LAYOUT, message.Name, message.ID.ToString("X")), BinaryColorSchema.Red_Green, ObjectModelHelper.GetCommMatrixVarValue(message)));
             }
             else {
-                string.Format(Resources.DISPLAYNAME_LIN_TX_LAYOUT, message.Name, message.ID.ToString("X"));
+                layout.NewGroup(string.Format(Resources.DISPLAYNAME_LIN_TX_LAYOUT, message.Name, message.ID.ToString("X")));
             }
             // Global enables are added before the first named group, so they appear under the
             // controller caption, or at the top when that caption is missing.
@@ -213,9 +213,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
             // The check is on the TX raw byte list, but the display is built from the RX list and
             // its count. The RX list is dereferenced without its own null check.
             if (message.IsEnableTXReadOnlyRawBytes && message.TXVariableInfo.RawBytes != null && message.TXVariableInfo.RawBytes.Count > 0) {
-                // readOnlyEnabled is always true inside this branch, so the position always shifts
-                // one column before the display.
-                if (readOnlyEnabled) {
+                // The display skips the switch column, as the name row does.
+                if (hasVariableSwitch) {
                     this.tracker.IncrementHorizontalPosition();
                 }
                 this.detail.CreateRawBytesDisplay(message.RXVariableInfo.RawBytes, Math.Min(message.Length, message.RXVariableInfo.RawBytes.Count));
@@ -288,14 +287,14 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
         private void CreateGlobalInstruments() {
             if (message.TXVariableInfo.En != null && !string.IsNullOrEmpty(message.TXVariableInfo.En.TrcPath)) {
                 this.detail.CreateMessageEnable(message.TXVariableInfo.En);
-                this.tracker.Position.Offset(1, -1);
+                this.tracker.IncrementHorizontalPosition();
             }
             // The ECU enable belongs to the network node, not to the message. It is shown only if
             // the node and every link down to the trace path are present.
             IBnNetworkNode node = ObjectModelHelper.GetNetworkNode(message);
             if ((node != null) && (node.VariableInfo != null) && (node.VariableInfo.ECUEnable != null) && !String.IsNullOrEmpty(node.VariableInfo.ECUEnable.TrcPath)) {
                 this.detail.CreateECUEnable(node.VariableInfo.ECUEnable, node.Name);
-                tracker.Position.Offset(1, -1);
+                tracker.IncrementHorizontalPosition();
             }
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using torneTec.BusNavigator.Automation.Internal;
-using torneTec.BusNavigator.Instrument.InternalInterface;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Common;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.GenericImplementation;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.InternalInterface;
@@ -38,7 +37,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
         {
             // The name is created with ModeIndependet and index 0, so it does not vary with the
             // signal mode.
-            detail.CreateSignalName(phySignal.Name, SignalMode.ModeIndependet, 0);
+            detail.CreateSignalName(phySignal.Name, SignalMode.ModeIndependet, 0, null);
         }
 
         /// <summary>

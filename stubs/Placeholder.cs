@@ -1,1 +1,0 @@
-// Stand-in for the host application: entry file of the stand-in library.
