@@ -36,6 +36,8 @@ namespace BusNavigatorExample
             var window = new Form { Text = "Layout", Width = 1000, Height = 700 };
             var panel = new Panel { Dock = DockStyle.Fill };
             window.Controls.Add(panel);
+            // the layout window is there before its instruments (Mono leaves the controls of hidden tabs made earlier unmapped)
+            window.Show();
 
             BusNavigatorArrayInstrument array;
             if (layoutFile != null && File.Exists(layoutFile))
@@ -69,6 +71,7 @@ namespace BusNavigatorExample
             }
             new DropRouter(array).Attach(panel);
             new ContextMenuRouter(array).Attach(panel);
+            Application.AddMessageFilter(new KeyboardRouter(array));
             window.FormClosing += (sender, e) =>
             {
                 if (layoutFile != null)

@@ -9,18 +9,25 @@ using System.Windows.Forms;
 namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
 {
     [Serializable]
-    public class SerializablePanel : Panel, ISerializable, IQueryHitPointEx
+    public class SerializablePanel : Panel, ISerializable, IQueryHitPointEx, IDeserializationCallback
     {
+        private Control child;
+
         public SerializablePanel()
             : base()
         { }
 
         /// <summary>
         /// Restores only the single child that was saved; a null entry leaves the panel empty.
+        /// The child is added in OnDeserialization: here it may not be constructed yet.
         /// </summary>
         public SerializablePanel(SerializationInfo info, StreamingContext context)
         {
-            Control child = (Control)info.GetValue("Control", typeof(Control));
+            child = (Control)info.GetValue("Control", typeof(Control));
+        }
+
+        public void OnDeserialization(object sender)
+        {
             if (child != null)
             {
                 this.Controls.Add(child);

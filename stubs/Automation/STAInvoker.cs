@@ -2,12 +2,15 @@
 using System;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace torneTec.Common.Automation
 {
     /// <summary>
-    /// Remembers the thread (and its synchronization context) it was created on; Call runs a
-    /// delegate there and hands the result or the exception back to the calling thread.
+    /// Remembers the thread it was created on; Call runs a delegate there, through a hidden window
+    /// of that thread's message loop, and hands the result or the exception back to the calling
+    /// thread. (A window of its own: Mono's WindowsFormsSynchronizationContext sends every call to
+    /// the process's first UI thread.)
     /// </summary>
     public class STAInvoker
     {
@@ -19,12 +22,21 @@ namespace torneTec.Common.Automation
         public delegate void STACallWrapperVoid<T1>(T1 arg1);
 
         private readonly Thread ownerThread;
-        private readonly SynchronizationContext ownerContext;
+        private readonly Control ownerWindow;
+
+        [ThreadStatic]
+        private static Control threadWindow;
 
         public STAInvoker()
         {
             ownerThread = Thread.CurrentThread;
-            ownerContext = SynchronizationContext.Current;
+            if (threadWindow == null)
+            {
+                threadWindow = new Control();
+                threadWindow.CreateControl();
+                GC.KeepAlive(threadWindow.Handle);
+            }
+            ownerWindow = threadWindow;
         }
 
         /// <summary>
@@ -80,26 +92,18 @@ namespace torneTec.Common.Automation
                 action();
                 return;
             }
-            if (ownerContext == null)
-            {
-                throw new InvalidOperationException("The thread that created the invoker has no message loop to run the call on.");
-            }
             ExceptionDispatchInfo failure = null;
-            ownerContext.Send(state =>
+            ownerWindow.Invoke(new Action(() =>
             {
                 try
                 {
-                    if (Thread.CurrentThread != ownerThread)
-                    {
-                        throw new InvalidOperationException("The synchronization context of the invoker's thread does not run calls on that thread.");
-                    }
                     action();
                 }
                 catch (Exception e)
                 {
                     failure = ExceptionDispatchInfo.Capture(e);
                 }
-            }, null);
+            }));
             if (failure != null)
             {
                 failure.Throw();

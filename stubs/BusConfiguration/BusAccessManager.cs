@@ -34,8 +34,14 @@ namespace torneTec.BusNavigator.BusConfigurationDocument
             return data;
         }
 
+        /// <summary>A file loaded again replaces the items of its bus configurations; accessors of items it lacks no longer resolve.</summary>
         internal void Add(BusConfigurationFile file)
         {
+            var reloaded = file.Configurations.Cast<BnObject>().Select(c => c.Path + "/").ToList();
+            foreach (string path in items.Keys.Where(p => reloaded.Any(p.StartsWith)).ToList())
+            {
+                items.Remove(path);
+            }
             foreach (BnObject item in file.AllObjects)
             {
                 items[item.Path] = item;
@@ -46,12 +52,12 @@ namespace torneTec.BusNavigator.BusConfigurationDocument
         public IItemAccessor GetAccessor(object item)
         {
             BnObject known = item as BnObject ?? items[((BnObject)((IChildInternal)item).Parent).Path + "/" + ((IBnMessage)item).Name];
-            return new ItemAccessor(known);
+            return new ItemAccessor(this, known);
         }
 
         public IItemAccessor GetAccessor(string serializationString)
         {
-            return items.TryGetValue(serializationString, out BnObject item) ? new ItemAccessor(item) : null;
+            return items.TryGetValue(serializationString, out BnObject item) ? new ItemAccessor(this, item) : null;
         }
 
         public IEnumerable<IItemAccessor> GetAccessors<T>(IDataObject data)
@@ -65,20 +71,25 @@ namespace torneTec.BusNavigator.BusConfigurationDocument
             return variable.TrcPath;
         }
 
+        /// <summary>Names an item by its path and finds it again on each use, so it follows a reloaded configuration.</summary>
         private class ItemAccessor : IItemAccessor
         {
-            private readonly BnObject item;
+            private readonly BusAccessManager manager;
+            private readonly string path;
+            private readonly string name;
 
-            public ItemAccessor(BnObject item)
+            public ItemAccessor(BusAccessManager manager, BnObject item)
             {
-                this.item = item;
+                this.manager = manager;
+                path = item.Path;
+                name = item.Name;
             }
 
-            public object Item => item;
+            public object Item => manager.items.TryGetValue(path, out BnObject item) ? item : null;
 
-            public string DisplayString => item.Name;
+            public string DisplayString => name;
 
-            public string SerializationString => item.Path;
+            public string SerializationString => path;
 
             public override bool Equals(object obj) => obj is ISerializationInfo other && other.SerializationString == SerializationString;
 

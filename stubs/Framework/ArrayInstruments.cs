@@ -304,7 +304,8 @@ namespace torneTec.Visualization.Instruments.ArrayInstruments
             ISubInstrument sub = (ISubInstrument)instrument;
             TabPage page = new TabPage(sub.SubInstrumentDisplayName);
             tabControl.TabPages.Insert(items.IndexOf(instrument), page);
-            page.CreateControl();
+            // CreateControl makes no handle for a hidden page; its instrument's windows need one.
+            GC.KeepAlive(page.Handle);
             instrument.Create(new InstrumentContainer(page), this);
             instrument.Extent = page.ClientRectangle;
             page.Resize += (sender, e) => instrument.Extent = page.ClientRectangle;

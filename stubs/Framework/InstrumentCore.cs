@@ -496,7 +496,23 @@ namespace torneTec.Visualization.Layouter
             ToolStripMenuItem delete = new ToolStripMenuItem("Delete");
             delete.Click += (sender, e) => Delete();
             menu.Items.Add(delete);
+            ToolStripMenuItem properties = new ToolStripMenuItem("Properties");
+            properties.Click += (sender, e) => ShowProperties();
+            menu.Items.Add(properties);
             return menu;
+        }
+
+        /// <summary>The property window of the instrument, titled with its catalogue entry's display name and icon.</summary>
+        private void ShowProperties()
+        {
+            InstrumentAttributes attributes = InstrumentAttributes.Get(GetType());
+            Form form = InstrumentRoot.ConfigureObjects(new object[] { this }, attributes != null ? attributes.DisplayName : Name, ClientComponentAccessProvider);
+            torneTec.Common.Interop.IInstrumentIcon icon = attributes != null && attributes.Icon != null ? Activator.CreateInstance(attributes.Icon) as torneTec.Common.Interop.IInstrumentIcon : null;
+            if (icon != null)
+            {
+                form.Icon = icon.Icon;
+                form.FormClosed += (sender, e) => (icon as IDisposable)?.Dispose();
+            }
         }
 
         /// <summary>The menu shown when items are dropped with the right mouse button.</summary>

@@ -57,10 +57,17 @@ namespace torneTec.Visualization.Layouter
         public Form ConfigureObjects(object[] objects, string title, IServiceProvider provider)
         {
             Form form = new Form { Text = title, Width = 400, Height = 500 };
+            Array.ForEach(objects, PropertyGridBaseLists.Register);
             System.Windows.Forms.PropertyGrid grid = new System.Windows.Forms.PropertyGrid { Dock = DockStyle.Fill, SelectedObjects = objects, Site = null };
             form.Controls.Add(grid);
             foreach (object o in objects)
             {
+                // a sub-instrument also shows its row of the array's list (e.g. the tab name)
+                IPropertyGridBaseListSupport row = o as IPropertyGridBaseListSupport;
+                if (row != null && row.Item != null)
+                {
+                    form.Controls.Add(new System.Windows.Forms.PropertyGrid { Dock = DockStyle.Top, Height = 90, SelectedObject = row.Item, ToolbarVisible = false, HelpVisible = false });
+                }
                 INotifyObjectChanged notifier = o as INotifyObjectChanged;
                 if (notifier != null)
                 {

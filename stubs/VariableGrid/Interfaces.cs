@@ -97,6 +97,11 @@ namespace torneTec.Visualization.Instruments.VariableGrid.AdapterInterface
         object SelectedCell { get; set; }
         Control EditingControl { get; set; }
         IMessageHandler MessageHandler { get; }
+        torneTec.Visualization.Common.IControlColorProvider ColorProvider { get; }
+        event torneTec.Visualization.Layouter.OnPropertyChanged GlobalNumericFontChangedEvent;
+        event torneTec.Visualization.Layouter.OnPropertyChanged GlobalTextFontChangedEvent;
+        event torneTec.Visualization.Layouter.OnPropertyChanged GlobalHeaderCaptionFontChangedEvent;
+        event torneTec.Visualization.Layouter.OnPropertyChanged GlobalColorsChangedEvent;
         bool CaptionsEnabled { get; }
         event EventHandler CaptionsEnabledStateChanged;
         void SetModified();

@@ -140,6 +140,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.API2
             ParentContainer = (ISplitContainer)info.GetValue("ParentContainer", typeof(object));
             InstrumentAccess = (IInstrumentAccess)info.GetValue("InstrumentAccess", typeof(object));
             ControlContainer = (IControlContainer)info.GetValue("ControlContainer", typeof(object));
+            VGrid.RestorePlace(this, info);
         }
 
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -147,6 +148,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.API2
             info.AddValue("ParentContainer", ParentContainer);
             info.AddValue("InstrumentAccess", VGrid.SerializableOrNull(InstrumentAccess));
             info.AddValue("ControlContainer", VGrid.SerializableOrNull(ControlContainer));
+            VGrid.SavePlace(this, info);
         }
 
         public ISplitContainer ParentContainer { get; private set; }
@@ -319,6 +321,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.SplitContainer
             upperRegionVisible = info.GetBoolean("UpperRegionVisible");
             upperRegionHeight = info.GetInt32("UpperRegionHeight");
             CollapseButtonEnabled = info.GetBoolean("CollapseButtonEnabled");
+            VGrid.RestorePlace(this, info);
         }
 
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -335,6 +338,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.SplitContainer
             info.AddValue("UpperRegionVisible", upperRegionVisible);
             info.AddValue("UpperRegionHeight", upperRegionHeight);
             info.AddValue("CollapseButtonEnabled", CollapseButtonEnabled);
+            VGrid.SavePlace(this, info);
         }
 
         public void OnDeserialization(object sender)
@@ -512,7 +516,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Caption
     /// The caption of a container: a text, optionally with an LED showing the state of a variable. It is a region the user can switch off.
     /// </summary>
     [Serializable]
-    public class MultiStateLEDCaption : Control, IMultiStateLEDCaption, IVariableAccessCell, IEnableAccess, ISerializable
+    public class MultiStateLEDCaption : Control, IMultiStateLEDCaption, IVariableAccessCell, IEnableAccess, ISerializable, IDeserializationCallback
     {
         private bool enabled;
         private bool registered;
@@ -528,6 +532,8 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Caption
             SetManager(access != null ? access.CreateVariableManager() : new VariableManager(), access);
             if (access != null)
                 Font = access.GlobalHeaderCaptionFont ?? Font;
+            if (access != null)
+                access.GlobalHeaderCaptionFontChangedEvent += HeaderCaptionFontChanged;
         }
 
         protected MultiStateLEDCaption(SerializationInfo info, StreamingContext context)
@@ -554,6 +560,30 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Caption
             info.AddValue("LEDs", leds);
             info.AddValue("Manager", manager);
             info.AddValue("InstrumentAccess", VGrid.SerializableOrNull(manager.InstrumentAccess));
+        }
+
+        /// <summary>The caption font is the instrument's, which is whole only once the layout is read.</summary>
+        public void OnDeserialization(object sender)
+        {
+            if (manager.InstrumentAccess != null)
+                Font = manager.InstrumentAccess.GlobalHeaderCaptionFont ?? Font;
+            if (manager.InstrumentAccess != null)
+            {
+                manager.InstrumentAccess.GlobalHeaderCaptionFontChangedEvent -= HeaderCaptionFontChanged;
+                manager.InstrumentAccess.GlobalHeaderCaptionFontChangedEvent += HeaderCaptionFontChanged;
+            }
+        }
+
+        private void HeaderCaptionFontChanged()
+        {
+            Font = manager.InstrumentAccess.GlobalHeaderCaptionFont ?? Font;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && manager.InstrumentAccess != null)
+                manager.InstrumentAccess.GlobalHeaderCaptionFontChangedEvent -= HeaderCaptionFontChanged;
+            base.Dispose(disposing);
         }
 
         private void SetManager(VariableManager m, IInstrumentAccess access)

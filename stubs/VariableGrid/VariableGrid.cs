@@ -24,6 +24,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
             InstrumentAccess = access;
             ControlContainer = container;
             Init();
+            Listen();
         }
 
         protected VariableGrid(SerializationInfo info, StreamingContext context)
@@ -66,6 +67,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
                 }
             }
             Sortable = sortable;
+            RestorePlace(this, info);
         }
 
         private void Init()
@@ -117,6 +119,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
             }
             info.AddValue("RowHeaders", rowHeaders);
             info.AddValue("Cells", cells);
+            SavePlace(this, info);
         }
 
         internal static object SerializableOrNull(object o)
@@ -124,11 +127,25 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
             return o != null && o.GetType().IsSerializable ? o : null;
         }
 
+        /// <summary>How an element's control sits in its parent: docked on top at its height as the root, placed by its container otherwise.</summary>
+        internal static void SavePlace(Control c, SerializationInfo info)
+        {
+            info.AddValue("Dock", c.Dock);
+            info.AddValue("Height", c.Height);
+        }
+
+        internal static void RestorePlace(Control c, SerializationInfo info)
+        {
+            c.Dock = (DockStyle)info.GetValue("Dock", typeof(DockStyle));
+            c.Height = info.GetInt32("Height");
+        }
+
         /// <summary>Raised when the grid has been restored from a layout.</summary>
         public event EventHandler Deserialized;
 
         public virtual void OnDeserialization(object sender)
         {
+            Listen();
             Deserialized?.Invoke(this, EventArgs.Empty);
         }
 
@@ -142,9 +159,54 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
 
         public void Place(ISplitContainer parent, IInstrumentAccess access, IControlContainer container)
         {
+            Unlisten();
             ParentContainer = parent;
             InstrumentAccess = access;
             ControlContainer = container;
+            Listen();
+        }
+
+        /// <summary>Follows the instrument's global fonts and colours.</summary>
+        private void Listen()
+        {
+            if (InstrumentAccess == null)
+                return;
+            Unlisten();
+            InstrumentAccess.GlobalTextFontChangedEvent += TextFontChanged;
+            InstrumentAccess.GlobalNumericFontChangedEvent += NumericFontChanged;
+            InstrumentAccess.GlobalColorsChangedEvent += ColorsChanged;
+            TextFontChanged();
+            NumericFontChanged();
+            ColorsChanged();
+        }
+
+        private void Unlisten()
+        {
+            if (InstrumentAccess == null)
+                return;
+            InstrumentAccess.GlobalTextFontChangedEvent -= TextFontChanged;
+            InstrumentAccess.GlobalNumericFontChangedEvent -= NumericFontChanged;
+            InstrumentAccess.GlobalColorsChangedEvent -= ColorsChanged;
+        }
+
+        private void TextFontChanged()
+        {
+            Font = InstrumentAccess.GlobalTextFont ?? Font;
+        }
+
+        /// <summary>Values are shown in the numeric font.</summary>
+        private void NumericFontChanged()
+        {
+            for (int r = 0; r < Rows.Count; r++)
+                foreach (DataGridViewCell cell in Rows[r].Cells)
+                    if (cell is VariableCell)
+                        cell.Style.Font = InstrumentAccess.GlobalNumericFont;
+        }
+
+        private void ColorsChanged()
+        {
+            BackgroundColor = InstrumentAccess.ColorProvider.Background;
+            DefaultCellStyle.ForeColor = InstrumentAccess.ColorProvider.Foreground;
         }
 
         public ElementType Type
@@ -175,7 +237,10 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
                 ReleaseAll();
+                Unlisten();
+            }
             base.Dispose(disposing);
         }
 
@@ -267,6 +332,8 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
                 var m = InstrumentAccess != null ? InstrumentAccess.CreateVariableManager() : new VariableManager();
                 m.InstrumentAccess = InstrumentAccess;
                 vc.Attach(m);
+                if (InstrumentAccess != null)
+                    vc.Style.Font = InstrumentAccess.GlobalNumericFont;
             }
         }
 
@@ -346,19 +413,42 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Grid
             e.Column.SortMode = sortable ? DataGridViewColumnSortMode.Programmatic : DataGridViewColumnSortMode.NotSortable;
         }
 
+        /// <summary>A shown grid whose rows come or go (a dropped or deleted signal row) is fitted again by its container.</summary>
+        protected override void OnRowsAdded(DataGridViewRowsAddedEventArgs e)
+        {
+            base.OnRowsAdded(e);
+            ReFitLater();
+        }
+
+        protected override void OnRowsRemoved(DataGridViewRowsRemovedEventArgs e)
+        {
+            base.OnRowsRemoved(e);
+            ReFitLater();
+        }
+
+        // after the change that adds or removes the rows is done
+        private void ReFitLater()
+        {
+            if (Visible && IsHandleCreated && ParentContainer != null)
+                BeginInvoke((Action)ParentContainer.ReFit);
+        }
+
         protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
         {
             base.OnColumnHeaderMouseClick(e);
             if (sortable && e.Button == MouseButtons.Left && e.ColumnIndex >= 0)
             {
                 var col = Columns[e.ColumnIndex];
-                Sort(col, SortedColumn == col && SortOrder == SortOrder.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending);
+                Sort(col, col.HeaderCell.SortGlyphDirection == SortOrder.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending);
             }
         }
 
         public override void Sort(DataGridViewColumn dataGridViewColumn, ListSortDirection direction)
         {
             Sort(new RowComparer(dataGridViewColumn.Index, direction));
+            // the glyph tells the direction of the next click (sorting by a comparer leaves SortedColumn unset)
+            foreach (DataGridViewColumn c in Columns)
+                c.HeaderCell.SortGlyphDirection = SortOrder.None;
             dataGridViewColumn.HeaderCell.SortGlyphDirection = direction == ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending;
         }
 

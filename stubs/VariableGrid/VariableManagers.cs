@@ -42,8 +42,18 @@ namespace torneTec.Visualization.Instruments.VariableGrid.API
             OnChanged();
         }
 
+        [NonSerialized]
+        private object owner;
+
+        /// <summary>The instrument the manager works for, as Initialize last named it.</summary>
+        protected object Owner
+        {
+            get { return owner; }
+        }
+
         public void Initialize(object clientComponentAccessProvider, object owningInstrumentsAttributes, object globalDisplayFormat, object owner)
         {
+            this.owner = owner ?? this.owner;
             VariableStore.ValueChanged -= StoreValueChanged;
             VariableStore.ValueChanged += StoreValueChanged;
         }
@@ -93,7 +103,7 @@ namespace torneTec.Visualization.Instruments.VariableGrid.API
     /// The variable side of one cell or caption: its main variable and how its value is converted and shown.
     /// </summary>
     [Serializable]
-    public class VariableManager : VariableManagerBase, IValueAccessAsObject, ISupportsMainVariableInternal, ICustomValueConversionInternal
+    public class VariableManager : VariableManagerBase, IValueAccessAsObject, ISupportsMainVariableInternal, ICustomValueConversionInternal, IViCustomValueConversion
     {
         public VariableManager()
         {
@@ -209,7 +219,16 @@ namespace torneTec.Visualization.Instruments.VariableGrid.API
         object ISupportsMainVariableInternal.MainVariable
         {
             get { return MainVariable == null ? null : MainVariable.GetVariableInfo().VariablePath; }
-            set { Accessor.ChangePath(value == null ? null : value is IVaVariableInfo ? ((IVaVariableInfo)value).VariablePath : value.ToString()); }
+            set
+            {
+                // an automation client connects through the owning instrument's connection object, where there is one
+                var instrument = Owner as torneTec.Visualization.Layouter.ConnectableInstrument;
+                var support = instrument == null ? null : instrument.ConnectionObject as torneTec.Visualization.Layouter.IAutomationMainVariableSupport;
+                if (support != null)
+                    support.ConnectMainVariable(value, this);
+                else
+                    Accessor.ChangePath(value == null ? null : value is IVaVariableInfo ? ((IVaVariableInfo)value).VariablePath : value.ToString());
+            }
         }
     }
 

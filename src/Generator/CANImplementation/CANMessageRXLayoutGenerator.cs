@@ -267,8 +267,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
             if (rxVarInfo.SA != null) {
                 string saVarPath = rxVarInfo.SA.TrcPath;
                 if (!string.IsNullOrEmpty(saVarPath)) {
-                    // SA is the last field in the row, so no offset follows it.
                     this.detail.CreateSA(rxVarInfo.SA);
+                    this.tracker.Position.Offset(1, -1);
                 }
             }
         }
@@ -297,6 +297,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
             if (this.message.RXVariableInfo.DeltaTime != null && !String.IsNullOrEmpty(this.message.RXVariableInfo.DeltaTime.TrcPath))
             {
                 this.detail.CreateDeltaTime(this.message.RXVariableInfo.DeltaTime);
+                this.tracker.Position.Offset(1, -1);
             }
         }
     }
