@@ -36,7 +36,7 @@ namespace BusNavigatorExample
             var window = new Form { Text = "Layout", Width = 1000, Height = 700 };
             var panel = new Panel { Dock = DockStyle.Fill };
             window.Controls.Add(panel);
-            // the layout window is there before its instruments (Mono leaves the controls of hidden tabs made earlier unmapped)
+            // the layout window is open before instruments are placed in it, as in the host
             window.Show();
 
             BusNavigatorArrayInstrument array;

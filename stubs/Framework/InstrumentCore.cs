@@ -560,11 +560,6 @@ namespace torneTec.Visualization.Layouter
             return terminate;
         }
 
-        public void SendWindowMessage(System.Windows.Forms.Message msg)
-        {
-            OnWindowMessage(msg);
-        }
-
         #endregion
 
         #region IInstrumentCoreInternal

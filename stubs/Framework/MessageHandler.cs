@@ -1,6 +1,5 @@
 // Stand-in for the host's message handler: message definitions, submitting them and showing them to the user.
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace torneTec.Common.MessageHandler
@@ -36,12 +35,6 @@ namespace torneTec.Common.MessageHandler
         public Severity Severity { get; set; }
         public DialogFormat DialogFormat { get; set; }
         public object[] Parameters { get; set; }
-
-        /// <summary>The name of the message class is its message id.</summary>
-        public string Id
-        {
-            get { return GetType().Name; }
-        }
     }
 }
 
@@ -49,16 +42,14 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
 {
     using torneTec.Common.MessageHandler;
 
-    /// <summary>One submitted message of a module.</summary>
-    public class SubmittedMessage
+    /// <summary>One submitted message of a module: the message and what it was submitted for.</summary>
+    public class SubmittedMessage : BaseMessage
     {
-        public string ModuleName { get; set; }
-        public int MainModuleNumber { get; set; }
-        public int SubModuleNumber { get; set; }
-        public int MessageCode { get; set; }
-        public Severity Severity { get; set; }
-        public DialogFormat DialogFormat { get; set; }
-        public object[] Parameters { get; set; }
+        public SubmittedMessage(Severity severity)
+            : base(severity)
+        {
+        }
+
         public object Parent { get; set; }
 
         public string Text
@@ -75,7 +66,6 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
     {
         void InitializeMessageHandler(int mainModuleNumber, int subModuleNumber, string moduleName);
         SubmittedMessage SubmitChildMessage(int messageCode, Severity severity, DialogFormat dialogFormat, object[] parameters, object parent);
-        IList<SubmittedMessage> Messages { get; }
     }
 
     public interface IMessageGUIHandler
@@ -84,22 +74,16 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
     }
 
     /// <summary>
-    /// Records the messages of one module; DisplayMessages shows a message box (Display can be
+    /// Submits the messages of one module; DisplayMessages shows a message box (Display can be
     /// replaced by the host, e.g. to log instead of blocking).
     /// </summary>
     public class MessageHandlerBase : IMessageHandler, IMessageGUIHandler
     {
-        private readonly List<SubmittedMessage> messages = new List<SubmittedMessage>();
         private int mainModuleNumber;
         private int subModuleNumber;
         private string moduleName;
 
         public static Func<SubmittedMessage, IWin32Window, string, DialogResult> Display = ShowMessageBox;
-
-        public IList<SubmittedMessage> Messages
-        {
-            get { return messages; }
-        }
 
         public void InitializeMessageHandler(int mainModuleNumber, int subModuleNumber, string moduleName)
         {
@@ -110,18 +94,16 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
 
         public SubmittedMessage SubmitChildMessage(int messageCode, Severity severity, DialogFormat dialogFormat, object[] parameters, object parent)
         {
-            SubmittedMessage message = new SubmittedMessage
+            SubmittedMessage message = new SubmittedMessage(severity)
             {
                 ModuleName = moduleName,
                 MainModuleNumber = mainModuleNumber,
                 SubModuleNumber = subModuleNumber,
                 MessageCode = messageCode,
-                Severity = severity,
                 DialogFormat = dialogFormat,
                 Parameters = parameters,
                 Parent = parent
             };
-            messages.Add(message);
             return message;
         }
 
