@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using torneTec.BusNavigator.BusConfigurationDocument;
 using torneTec.BusNavigator.BusNavigatorLayoutGenerator.GenericImplementation;
 using torneTec.Common.VariableAccessLib;
@@ -139,6 +140,52 @@ namespace BusNavigatorInstrument.Tests
                     InstrumentHost.Drop(fresh, InstrumentHost.Item("BrakeData"));
                     Assert.Equal(Snapshot(InstrumentHost.Tab(fresh, 0)), Snapshot(tab));
                 }
+            }
+        }
+
+        [Fact]
+        public void TabOfAnItemMissingFromTheConfigurationIsWrittenBackAndShowsTheItemOnceItIsThere()
+        {
+            // A configuration of its own, loaded again with the tab's message renamed, then as it was.
+            XElement configuration = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleBusConfiguration.xml")).Root;
+            configuration.Elements().Skip(1).Remove();
+            configuration.Element("BusConfiguration").SetAttributeValue("Name", "MissingItemBus");
+            XElement message = configuration.Descendants("CANMessage").Single(m => (string)m.Attribute("Name") == "EngineData");
+            string file = Path.GetTempFileName();
+            try
+            {
+                configuration.Save(file);
+                var array = InstrumentHost.CreateArray(out var window);
+                string before;
+                BusNavigatorArrayInstrument missing;
+                Form missingWindow;
+                using (window)
+                {
+                    InstrumentHost.Drop(array, BusConfigurationFile.Load(file).ViewItems.Single(i => i.ToString() == "EngineData"));
+                    before = Snapshot(InstrumentHost.Tab(array, 0));
+                    message.SetAttributeValue("Name", "EngineDataX");
+                    configuration.Save(file);
+                    BusConfigurationFile.Load(file);
+                    missing = Reload(array, out missingWindow);
+                }
+                BusNavigatorArrayInstrument back;
+                Form backWindow;
+                using (missingWindow)
+                {
+                    Assert.Equal("EngineData", InstrumentHost.Tab(missing, 0).SubInstrumentDisplayName);
+                    message.SetAttributeValue("Name", "EngineData");
+                    configuration.Save(file);
+                    BusConfigurationFile.Load(file);
+                    back = Reload(missing, out backWindow);
+                }
+                using (backWindow)
+                {
+                    Assert.Equal(before, Snapshot(InstrumentHost.Tab(back, 0)));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 

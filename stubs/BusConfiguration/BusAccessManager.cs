@@ -52,18 +52,19 @@ namespace torneTec.BusNavigator.BusConfigurationDocument
         public IItemAccessor GetAccessor(object item)
         {
             BnObject known = item as BnObject ?? items[((BnObject)((IChildInternal)item).Parent).Path + "/" + ((IBnMessage)item).Name];
-            return new ItemAccessor(this, known);
+            return new ItemAccessor(this, known.Path);
         }
 
+        /// <summary>An accessor of the path whether or not its item is loaded; its Item is null until a configuration that holds the item is.</summary>
         public IItemAccessor GetAccessor(string serializationString)
         {
-            return items.TryGetValue(serializationString, out BnObject item) ? new ItemAccessor(this, item) : null;
+            return new ItemAccessor(this, serializationString);
         }
 
         public IEnumerable<IItemAccessor> GetAccessors<T>(IDataObject data)
         {
             var paths = data != null && data.GetDataPresent(DataFormat) ? (string[])data.GetData(DataFormat) : new string[0];
-            return paths.Select(GetAccessor).Where(a => a != null && a.Item is T).ToList();
+            return paths.Select(GetAccessor).Where(a => a.Item is T).ToList();
         }
 
         public string CreateConnectionString(IBnVariable variable)
@@ -76,18 +77,17 @@ namespace torneTec.BusNavigator.BusConfigurationDocument
         {
             private readonly BusAccessManager manager;
             private readonly string path;
-            private readonly string name;
 
-            public ItemAccessor(BusAccessManager manager, BnObject item)
+            public ItemAccessor(BusAccessManager manager, string path)
             {
                 this.manager = manager;
-                path = item.Path;
-                name = item.Name;
+                this.path = path;
             }
 
             public object Item => manager.items.TryGetValue(path, out BnObject item) ? item : null;
 
-            public string DisplayString => name;
+            /// <summary>The item's name; for an item that is not loaded, the last name of its path.</summary>
+            public string DisplayString => (Item as BnObject)?.Name ?? path.Substring(path.LastIndexOf('/') + 1);
 
             public string SerializationString => path;
 
