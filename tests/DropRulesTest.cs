@@ -163,6 +163,9 @@ namespace BusNavigatorInstrument.Tests
                 Assert.Equal(new[] { "LightCmd", "DashStatus" }, Names(array));
                 Assert.Equal("LIN TX", View(array, 0));
                 Assert.Equal(4, ((torneTec.ToolAutomation.ControlDeskNG.IBnBusInstrument)InstrumentHost.Tab(array, 0)).Grids.Count);
+                // the old view's variables go with it: the tab is bound as a fresh tab of the new item
+                InstrumentHost.Drop(array, Item("LightCmd"));
+                Assert.Equal(InstrumentHost.Tab(array, 2).Connections, InstrumentHost.Tab(array, 0).Connections);
             }
         }
     }

@@ -579,10 +579,16 @@ namespace torneTec.Visualization.Instruments.VariableGrid.Caption
             Font = manager.InstrumentAccess.GlobalHeaderCaptionFont ?? Font;
         }
 
+        /// <summary>Hands the caption's variable manager back, as the grid does for its cells.</summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && manager.InstrumentAccess != null)
+            {
                 manager.InstrumentAccess.GlobalHeaderCaptionFontChangedEvent -= HeaderCaptionFontChanged;
+                manager.InstrumentAccess.ReleaseVariableManager(manager);
+            }
+            if (disposing)
+                manager.Dispose();
             base.Dispose(disposing);
         }
 
