@@ -20,10 +20,10 @@ namespace BusNavigatorInstrument.Tests
         // One TX message in each system type that the sample lacks and the selection looks at.
         private const string SystemTypes = @"<BusConfigurations>
   <BusConfiguration Name='SlaveBus' SystemType='mtLINSlave'><Controller Name='L1'><CommunicationMatrix Name='S'>
-    <LINMessage Name='SlaveCmd' ID='1' Length='1' Direction='dirTX' ProtocolType='ptLIN'><TX><En Type='INPUT' /></TX><RX><Time Type='DISPLAY' /></RX></LINMessage>
+    <LINMessage Name='SlaveCmd' ID='1' Length='1' Direction='dirTX' ProtocolType='ptLIN'><TX><En Type='Input' /></TX><RX><Time Type='Display' /></RX></LINMessage>
   </CommunicationMatrix></Controller></BusConfiguration>
   <BusConfiguration Name='LinGatewayBus' SystemType='LIN_INTERMEDIATEGATEWAY'><Controller Name='L2'><CommunicationMatrix Name='G'>
-    <LINMessage Name='GatewayLinCmd' ID='2' Length='1' Direction='dirTX' ProtocolType='ptLIN'><TX><En Type='INPUT' /></TX><RX><Time Type='DISPLAY' /></RX></LINMessage>
+    <LINMessage Name='GatewayLinCmd' ID='2' Length='1' Direction='dirTX' ProtocolType='ptLIN'><TX><En Type='Input' /></TX><RX><Time Type='Display' /></RX></LINMessage>
   </CommunicationMatrix></Controller></BusConfiguration>
   <BusConfiguration Name='SiuBus' SystemType='mtFlexRaySIU'><Controller Name='F1'><CommunicationMatrix Name='S'>
     <NetworkNode Name='N' NetworkNodeIndex='1'><Channel Name='A'>

@@ -94,7 +94,8 @@ namespace BusNavigatorInstrument.Tests
                 Assert.Equal("CAN TX: EngineData (0x123)", Captions(tab).First());
                 Assert.Equal(new[] { "CRC", "CRC Alg.", "CRC Dyn Cnt." }, Row(grids.Item(1), 0));
                 Assert.Equal(new[] { "CheckBox@TX/CRCSw", "SelectionBox@TX/CRCAlg", "Input@TX/CRCDyCnt" }, Row(grids.Item(1), 1));
-                Assert.Equal("Input@TX/CycleTime", Cell(grids.Item(2), 1, 0));
+                Assert.Equal(new[] { "Cycle Time (s)", "Input@TX/CycleTime", "Delay Time (ms)", "Input@TX/Delay", "PushButton@TX/Kout", "Time Out", "Input@TX/Tout" },
+                    Row(grids.Item(2), 0));
                 var signals = grids.Item(grids.Count - 1);
                 Assert.Equal("Signals", Caption(signals));
                 // Speed depends on the mode: its name cell lights from the mode signal.
@@ -149,6 +150,7 @@ namespace BusNavigatorInstrument.Tests
             WithView("TorqueRequest", BusInstrumentType.Message, (tab, grids) =>
             {
                 Assert.Equal("FlexRay TX: TorqueRequest (Slot 12, Base Cycle 0, Repetition 1, A)", Captions(tab).First());
+                Assert.Equal(new[] { "Sw Enable", "Tx Enable", "Multiplexer Switch Code" }, Row(grids.Item(0), 0));
                 Assert.Equal("CheckBox@TX/EnableGroup/TxEnable", Cell(grids.Item(0), 1, 1));
                 Assert.Equal("Alive Counter", Caption(grids.Item(3)));
                 Assert.Equal("Input@AliveCounter/TX/AliveCounterGroup/Offset", Cell(grids.Item(3), 2, 1));
