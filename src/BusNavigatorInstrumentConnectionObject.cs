@@ -407,10 +407,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
 
 		public override void ConnectWithVariables(IVaVariableInfos variables)
 		{
-			if (variables != null && variables.Count >= 1)
+			if (variables != null && variables.Count >= 1 && this.GetSelectedVariableManagers().Count > 0)
 			{
-				// Takes the manager of the selected cell. If no variable cell is selected, the
-				// collection is empty and indexing it throws.
+				// Takes the manager of the selected cell; without a selected variable cell the
+				// request is ignored.
 				this.GetSelectedVariableManagers()[0].SetMainConnection(VarAccessManager.GetVariableAccessor(
 					variables.Item(0),
 					VaVariableAccessType.VaReadVariable));

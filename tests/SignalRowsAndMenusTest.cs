@@ -50,6 +50,10 @@ namespace BusNavigatorInstrument.Tests
             Assert.Equal(DragDropEffects.Link, e.Effect);
             Assert.Equal(new[] { "Mode", "Pressure", "Speed", "Temperature" }, Column("Signal Name"));
             Assert.Equal(new[] { "EngineData", "BrakeData", "EngineData", "EngineData" }, Column("Message Name"));
+
+            // Several signals dropped outside any row (on the column headers) are appended in their order.
+            DropOnRow(-1, BusAccessManager.CreateDataObject(new[] { Signal("BrakeData", "Pressure"), Signal("EngineData", "Speed") }));
+            Assert.Equal(new[] { "Mode", "Pressure", "Speed", "Temperature", "Pressure", "Speed" }, Column("Signal Name"));
         }
 
         [Fact]
@@ -204,11 +208,11 @@ namespace BusNavigatorInstrument.Tests
             return DropOnRow(grid, row, item);
         }
 
-        /// <summary>A drop onto the upper half of a row, routed as the host routes it (drag over, then drop).</summary>
+        /// <summary>A drop onto the upper half of a row (-1: the column headers), routed as the host routes it (drag over, then drop).</summary>
         private DragEventArgs DropOnRow(VariableGrid target, int row, object item)
         {
             IDataObject data = item as IDataObject ?? BusAccessManager.CreateDataObject(new[] { item });
-            var r = target.GetRowDisplayRectangle(row, false);
+            var r = row < 0 ? System.Drawing.Rectangle.Empty : target.GetRowDisplayRectangle(row, false);
             var screen = target.PointToScreen(new System.Drawing.Point(r.X + 10, r.Y + 2));
             var e = new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.None);
             var router = new DropRouter(array);

@@ -185,6 +185,10 @@ namespace BusNavigatorInstrument.Tests
                 var tab = EngineDataTab(array);
                 var cell = Cell(tab, CellType.ctAlphaNumericInput, "Speed/TX/Constant");
                 cell.DataGridView.Focus();
+                // With a label selected the request is ignored.
+                cell.DataGridView.CurrentCell = cell.DataGridView.Rows[cell.RowIndex].Cells.Cast<DataGridViewCell>().First(c => !(c is VariableCell) && c.Visible);
+                array.ConnectionObject.ConnectWithVariables(Infos("Sim/Selected/Label"));
+                Assert.DoesNotContain("Sim/Selected/Label", tab.Connections);
                 cell.DataGridView.CurrentCell = cell;
                 array.ConnectionObject.ConnectWithVariables(Infos("Sim/Selected/Speed"));
                 Assert.Equal("Sim/Selected/Speed", cell.Manager.MainVariable.GetVariableInfo().VariablePath);

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
+using torneTec.BusNavigator.BusConfigurationDocument;
 using torneTec.ToolAutomation.ControlDeskNG;
 using torneTec.Visualization.Automation.Internal;
 using torneTec.Visualization.Instruments.BusNavigatorInstrument;
@@ -130,6 +133,25 @@ namespace BusNavigatorInstrument.Tests
                 Assert.Equal(new[] { "Headlight" }, Column(signals));
                 Assert.Equal("SelectionBox@Headlight/TX/Switch", Cell(signals, 1, 0));
             });
+
+            // Read-only raw bytes of a message without an RX raw byte list: the view is made, with
+            // no display row.
+            XElement configuration = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleBusConfiguration.xml")).Root;
+            configuration.Elements().Where(b => (string)b.Attribute("Name") != "LINBus").Remove();
+            configuration.Element("BusConfiguration").SetAttributeValue("Name", "NoRxRawBytesBus");
+            configuration.Descendants("LINMessage").First().Element("RX").Element("RawBytes").Remove();
+            string file = Path.GetTempFileName();
+            configuration.Save(file);
+            object lightCmd = BusConfigurationFile.Load(file).ViewItems.Single(i => i.ToString() == "LightCmd");
+            File.Delete(file);
+            var array = InstrumentHost.CreateArray(out var window);
+            using (window)
+            {
+                InstrumentHost.Drop(array, lightCmd);
+                IBnGrid raw = ((IBnBusInstrument)InstrumentHost.Tab(array, 0)).Grids.Item(2);
+                Assert.Equal(new[] { "CheckBox@TX/Switch", "Input@TX/RawBytes/Byte[0]", "Input@TX/RawBytes/Byte[1]" }, Row(raw, 1));
+                Assert.Equal(2, raw.Rows.Count);
+            }
         }
 
         [Fact]

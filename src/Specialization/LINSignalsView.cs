@@ -222,8 +222,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
                             // column.
                             layouter.InitPosition();
                             var signalRowGenerator = new LINSignalRowGenerator(elementGenerator, renderer);
-                            // Loops over signalAccessors, which as shown is only added to when the
-                            // grid is rebuilt, not for an inserted signal.
+                            // signalAccessors already holds the inserted signal at its row, since
+                            // OnDragDrop inserts it before calling here.
                             for (int i = 0; i < signalAccessors.Count; i++)
                             {
                                 LINMessageTXLayoutGenerator.CreateSignalCell((IBnLINPhysicalSignal)signalAccessors[i].Item, superSet[0], signalRowGenerator);

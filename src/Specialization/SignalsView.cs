@@ -168,7 +168,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
         }
 
         /// <summary>
-        /// Clears the marker drawn during drag-over. insertionRow itself is left unchanged here.
+        /// Clears the marker drawn during drag-over, so the next drag-over draws it again.
         /// </summary>
         void IDropTarget.OnDragLeave(EventArgs e)
         {
@@ -176,6 +176,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
             {
                 Rectangle r = GetInsertionFeedbackRectangle(insertionRow);
                 this.Grid.Invalidate(r, true);
+                insertionRow = -1;
             }
         }
 
@@ -296,6 +297,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
                 IEnumerable<IItemAccessor> accessors = ServiceProviderHelper.GetService().GetAccessors<IBnPhysicalSignal>(e.Data);
                 if (null != accessors && accessors.Count() > 0)
                 {
+                    int row = GetLineIndexForDropPosition(Grid.PointToClient(new Point(e.X, e.Y)));
+                    // A drop below the last row or outside any row gives a negative index, and
+                    // the signals are then appended at the end.
+                    int position = (row >= 0) ? row : this.Rows.Count;
                     // Signals are inserted in reverse order at the same position, so each one
                     // pushes the earlier ones down and the dropped set ends up in its original
                     // order.
@@ -303,14 +308,9 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
                     {
                         IBnPhysicalSignal signal = (IBnPhysicalSignal)accessors.ElementAt(i).Item;
 
-                        int row = GetLineIndexForDropPosition(Grid.PointToClient(new Point(e.X, e.Y)));
-
                         this.InvalidateInsertionFeedbackRectangle();
                         insertionRow = -1;
 
-                        // A drop below the last row or outside any row gives a negative index, and
-                        // the signal is then appended at the end.
-                        int position = (row >= 0) ? row : this.Rows.Count;
                         // The accessor list and the grid rows must stay index-aligned, because
                         // Delete looks up accessors by row index.
                         this.signalAccessors.Insert(position, accessors.ElementAt(i));

@@ -210,9 +210,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
                 tracker.InitHorizontalPosition();
                 tracker.IncrementVerticalPosition();
             }
-            // The check is on the TX raw byte list, but the display is built from the RX list and
-            // its count. The RX list is dereferenced without its own null check.
-            if (message.IsEnableTXReadOnlyRawBytes && message.TXVariableInfo.RawBytes != null && message.TXVariableInfo.RawBytes.Count > 0) {
+            // The display is built from the RX list and its count, so that list is checked.
+            if (message.IsEnableTXReadOnlyRawBytes && message.RXVariableInfo.RawBytes != null && message.RXVariableInfo.RawBytes.Count > 0) {
                 // The display skips the switch column, as the name row does.
                 if (hasVariableSwitch) {
                     this.tracker.IncrementHorizontalPosition();
