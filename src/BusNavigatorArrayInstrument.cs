@@ -58,7 +58,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         {
             // The connection object is made once, in this constructor, and CreateConnectionObject
             // hands back this same instance rather than a new one. The serialization constructor
-            // does not set it, so on that path the field stays null.
+            // takes the one the base restored.
             this.m_ConnectionObject = new BusNavigatorArrayConnectionObject(this);
         }
 
@@ -70,7 +70,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         protected BusNavigatorArrayInstrument(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-
+            this.m_ConnectionObject = (BusNavigatorArrayConnectionObject)base.ConnectionObject;
         }
 
         /// <summary>

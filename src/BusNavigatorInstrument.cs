@@ -1024,7 +1024,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         /// <returns>true if the instrument was created by the given accessor, otherwise false.</returns>
         public bool CreatedBy(ISerializationInfo acc)
         {
-            if (accessor.Equals(acc))
+            if (object.Equals(accessor, acc))
             {
                 return true;
             }

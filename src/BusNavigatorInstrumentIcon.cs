@@ -17,9 +17,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
 
     public void Dispose()
     {
-      // The native handle is destroyed before the managed Icon is disposed; calling Dispose twice
+      // The Icon owns its native handle and destroys it when disposed; calling Dispose twice
       // throws because m_Icon is null afterwards.
-      torneTec.Common.Interop.Win32Native.User32.DestroyIcon(m_Icon.Handle);
       m_Icon.Dispose();
       m_Icon = null;
     }

@@ -44,8 +44,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// </summary>
         public IBnLEDStateInternal Add()
         {
-            // New states start with both bounds inclusive; AddAt does not set these, so inserted
-            // states keep whatever the list gives them.
+            // New states start with both bounds inclusive, as AddAt gives inserted states.
             return new BnLEDState(states.Add(), states) { IncludeMin = true, IncludeMax = true };
         }
 
@@ -83,7 +82,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// </summary>
         public IBnLEDStateInternal AddAt(int index)
         {
-            return new BnLEDState(states.Insert(index), states);
+            return new BnLEDState(states.Insert(index), states) { IncludeMin = true, IncludeMax = true };
         }
 
         /// <summary>

@@ -147,12 +147,6 @@ namespace torneTec.Common.Interop.Win32Native
         {
             return SendMessage(msg.hwnd, (int)msg.message, msg.wParam, msg.lParam);
         }
-
-        /// <summary>Icons are managed objects here; disposing the Icon frees it.</summary>
-        public static bool DestroyIcon(IntPtr hIcon)
-        {
-            return hIcon != IntPtr.Zero;
-        }
     }
 }
 

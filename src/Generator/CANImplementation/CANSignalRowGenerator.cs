@@ -191,7 +191,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
                     bits = phySignal.Length;
                 }
 
-                var factor = phySignal.Factor;
+                var factor = freeRaw ? 1 : phySignal.Factor;
                 var max = (System.Math.Pow(2, bits) - 1) * factor;
                 var min = 0d;
                 detail.CreateDynErrorInput(phySignal.TXVariableInfo.DynamicValue, min, max, 1);

@@ -928,9 +928,9 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
             // "tx_0x123_EngData_Body".
             name = name + UnderScore + GetMessageIdentifierString(bnMessage.Name, Convert.ToUInt32(bnMessage.ID));
             name = name + UnderScore + bnMessage.Name;
-            // These are hard casts. A parent of the wrong type throws, while a null parent ends
-            // the name early without the matrix part.
-            IBnChannel bnChannel = (IBnChannel)bnMessage.Parent;
+            // A message whose parent is not a channel (a capture or LIN message under its matrix),
+            // or a null parent, ends the name early without the matrix part.
+            IBnChannel bnChannel = bnMessage.Parent as IBnChannel;
             if (bnChannel == null)
                 return name;
             IBnNetworkNode bnNetworkNode = (IBnNetworkNode)bnChannel.Parent;

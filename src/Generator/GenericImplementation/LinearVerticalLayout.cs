@@ -82,6 +82,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Ge
             currentCaption = null;
             backColor = null;
             foreColor = null;
+            ledParams = null;
         }
 
         /// <summary>
@@ -96,8 +97,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Ge
         }
 
         /// <summary>
-        /// ClearParams leaves ledParams alone, so the stored LED settings survive until
-        /// LeaveSubGroup uses and clears them.
+        /// The LED settings are stored after ClearParams and survive until LeaveSubGroup uses
+        /// and clears them.
         /// </summary>
         public void NewGroup(MultiStateLEDCaptionParams p)
         {

@@ -88,12 +88,13 @@ namespace torneTec.BusNavigator.BusNavigatorLayoutGenerator.GenericImplementatio
             layout.Finish();
         }
         /// <summary>
-        /// Never set to true in the code shown, so the J1939 header is drawn for every node whose
-        /// first filter is J1939.
+        /// Set once the J1939 header of the current direction is drawn, so it is drawn once per
+        /// direction.
         /// </summary>
         bool J1939HeadersGenerated;
         private void CreateNetworkNodes(IBnGWNetworkNodes nodes)
         {
+            J1939HeadersGenerated = false;
             foreach (IBnGWNetworkNode node in nodes)
             {
                 IBnGWFilters filters = node.GWFilters;
@@ -110,6 +111,7 @@ namespace torneTec.BusNavigator.BusNavigatorLayoutGenerator.GenericImplementatio
                         // mask headers, at row 0.
                         tracker.SetPosition(-1, 6);
                         CreateJ1939Header();
+                        J1939HeadersGenerated = true;
                         // Restores the saved position so the filter rows continue where they were.
                         tracker.Position = oldPosition;
                     }
