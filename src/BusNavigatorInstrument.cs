@@ -273,7 +273,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
                 if (this.m_STAInvoker.InvokeRequired)
                 {
                     STAInvoker.STACallWrapper<IBnGrids> stacw = new STAInvoker.STACallWrapper<IBnGrids>(() => ((IBnBusInstrument)this).Grids);
-                    return (IBnGrids)m_STAInvoker.Call(stacw);
+                    return m_STAInvoker.Call(stacw);
                 }
 
                 return (IBnGrids)((IBnBusInstrumentInternal)this).Grids;
@@ -1339,7 +1339,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         {
             // The base of this menu comes from the parent instrument, so base.Parent must be a
             // ConnectableInstrument here.
-            ContextMenuStrip menu = ((InstrumentCore)((ConnectableInstrument)base.Parent)).GetContextMenuDragDrop(point, dragEventArgs);
+            ContextMenuStrip menu = ((ConnectableInstrument)base.Parent).GetContextMenuDragDrop(point, dragEventArgs);
 
             ContextMenuStrip menuToMerge = new ContextMenuStrip();
             ToolStripMenuItem replaceMenuItem = new ToolStripMenuItem("Replace");
@@ -1365,23 +1365,23 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         // Replace is offered only when the data holds exactly one bus item counted over messages,
         // gateways and matrices together. A null result counts as zero. For example, one message
         // and one gateway give a count of 2, and the drop is refused.
-        private bool AcceptReplace(IDataObject obj)
+        private bool AcceptReplace(IDataObject data)
         {
             int count = 0;
 
-            var canMessages = ServiceProviderHelper.GetService().GetAccessors<IBnMessage>(obj);
-            if (null != canMessages)
+            var messages = ServiceProviderHelper.GetService().GetAccessors<IBnMessage>(data);
+            if (null != messages)
             {
-               count += canMessages.Count();
+               count += messages.Count();
             }
 
-            var gateways = ServiceProviderHelper.GetService().GetAccessors<IBnGateway>(obj);
+            var gateways = ServiceProviderHelper.GetService().GetAccessors<IBnGateway>(data);
             if (null != gateways)
             {
                 count += gateways.Count();
             }
 
-            var matrices = ServiceProviderHelper.GetService().GetAccessors<IBnCommunicationMatrix>(obj);
+            var matrices = ServiceProviderHelper.GetService().GetAccessors<IBnCommunicationMatrix>(data);
             if (null != matrices)
             {
                 count += matrices.Count();
@@ -1897,17 +1897,17 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         {
             // Also treats the panel and all its descendant windows as children. The checks skip a
             // panel that is null or disposed, as it is after DisposeAll.
-            bool flag = base.IsChild(hWnd);
+            bool isChild = base.IsChild(hWnd);
 
-            if ((!flag) && (m_Panel != null) && (!m_Panel.IsDisposed))
+            if ((!isChild) && (m_Panel != null) && (!m_Panel.IsDisposed))
             {
                 if ((m_Panel.Handle == hWnd) || (User32.IsChild(m_Panel.Handle, hWnd)))
                 {
-                    flag = true;
+                    isChild = true;
                 }
             }
 
-            return flag;
+            return isChild;
         }
 
         private void DisposeControls(Control c)
@@ -2041,7 +2041,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             // terminate is set so nothing else handles them. Keystrokes typed into an editor
             // therefore never reach the instrument's keyboard commands. All other messages, and
             // key messages with no editor, go to the base filter.
-            if (msg.Msg == (int)WM_KEYDOWN || msg.Msg == (int)WM_CHAR || msg.Msg == (int)WM_KEYUP || msg.Msg == (int)WM_SYSKEYDOWN)
+            if (msg.Msg == WM_KEYDOWN || msg.Msg == WM_CHAR || msg.Msg == WM_KEYUP || msg.Msg == WM_SYSKEYDOWN)
             {
                 if (editingControl != null)
                 {
@@ -2208,9 +2208,9 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         /// </summary>
         /// <param name="baseControl">The base control.</param>
         /// <param name="p">The p.</param>
-        /// <param name="obj"></param>
+        /// <param name="data"></param>
         /// <returns></returns>
-        private IDropTarget SearchRelevantDropTarget(Control baseControl, System.Drawing.Point p, IDataObject obj)
+        private IDropTarget SearchRelevantDropTarget(Control baseControl, System.Drawing.Point p, IDataObject data)
         {
             Control c;
             
@@ -2223,7 +2223,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
                 {
                     System.Drawing.Point pp = cc.PointToClient(baseControl.PointToScreen(p));
 
-                    if (((IExtendedDropTarget)cc).Accept(obj,pp))
+                    if (((IExtendedDropTarget)cc).Accept(data,pp))
                     {
                         return cc as IDropTarget;
                     }
@@ -2238,15 +2238,15 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         // returned and none of the controls inside it.
         private static Control GetLeafControl(Control baseControl, System.Drawing.Point p)
         {
-            Control baseControl2 = baseControl;
-            for (Control cc = baseControl2.GetChildAtPoint(p); (cc != null) &&
-                     !(baseControl2 is DataGridView); cc = cc.GetChildAtPoint(p))
+            Control leaf = baseControl;
+            for (Control cc = leaf.GetChildAtPoint(p); (cc != null) &&
+                     !(leaf is DataGridView); cc = cc.GetChildAtPoint(p))
             {
-                p = cc.PointToClient(baseControl2.PointToScreen(p));
-                baseControl2 = cc;
+                p = cc.PointToClient(leaf.PointToScreen(p));
+                leaf = cc;
             }
 
-            return baseControl2;
+            return leaf;
         }
 
         public void Dispose()

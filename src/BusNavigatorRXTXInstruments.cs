@@ -36,7 +36,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
                         DescriptionResourceKey = "INSTRUMENT_DESCRIPTION_BusNavigatorInstrument",
                         Icon = typeof(BusNavigatorInstrumentIcon)
                         )]
-    [ClassInterface(ClassInterfaceType.None),HelpID( (int) 503361550),RequiredUDOs("7BD7928E-A040-4DDC-8F61-35503A8EF8D5"),SupportedDataType(DSTEnumSupportedDataType.Enum,DSTEnumSupportedDataType.Numeric),SupportedDisplayFormats(SupportsBin=true,SupportsDec=true,SupportsHex=true),VariableCharacteristic( torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Read,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Write,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Scalar )]  
+    [ClassInterface(ClassInterfaceType.None),HelpID(503361550),RequiredUDOs("7BD7928E-A040-4DDC-8F61-35503A8EF8D5"),SupportedDataType(DSTEnumSupportedDataType.Enum,DSTEnumSupportedDataType.Numeric),SupportedDisplayFormats(SupportsBin=true,SupportsDec=true,SupportsHex=true),VariableCharacteristic( torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Read,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Write,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Scalar )]  
     public class BusNavigatorRXInstrument : BusNavigatorInstrument
     {
         // Receive instrument: the send hooks are overridden so that RX and RXTX messages are shown
@@ -133,7 +133,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
                         DescriptionResourceKey = "INSTRUMENT_DESCRIPTION_BusNavigatorInstrument",
                         Icon = typeof(BusNavigatorInstrumentIcon)
                         )]
-    [ClassInterface(ClassInterfaceType.None),HelpID( (int) 503361550),RequiredUDOs("7BD7928E-A040-4DDC-8F61-35503A8EF8D5"),SupportedDataType(DSTEnumSupportedDataType.Enum,DSTEnumSupportedDataType.Numeric),SupportedDisplayFormats(SupportsBin=true,SupportsDec=true,SupportsHex=true),VariableCharacteristic( torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Read,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Write,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Scalar )]  
+    [ClassInterface(ClassInterfaceType.None),HelpID(503361550),RequiredUDOs("7BD7928E-A040-4DDC-8F61-35503A8EF8D5"),SupportedDataType(DSTEnumSupportedDataType.Enum,DSTEnumSupportedDataType.Numeric),SupportedDisplayFormats(SupportsBin=true,SupportsDec=true,SupportsHex=true),VariableCharacteristic( torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Read,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Write,torneTec.Common.VariableAccessLib.VaVariableCharacteristicsConstants.Scalar )]  
     public class BusNavigatorTXInstrument : BusNavigatorInstrument
     {
         // Send instrument, the mirror of the receive one: the receive hooks send TX and RXTX
