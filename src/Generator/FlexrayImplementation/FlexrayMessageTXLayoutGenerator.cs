@@ -38,12 +38,11 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Fl
         public static LinearVerticalLayout CreateLayout(ILayouter2 layouter, IRenderer renderer, IBnMessage message)
         {
             IBnChannel channel = ObjectModelHelper.GetParent<IBnChannel>(message);
-            LinearVerticalLayout layout = new LinearVerticalLayout(
+            return new LinearVerticalLayout(
                 layouter,
                 string.Format(
                 Properties.Resources.DISPLAYNAME_FLEXRAY_TX_LAYOUT,
                         message.Name, ((IBnFlexRayMessage)message).AbsolutelyScheduledTiming.SlotId, ((IBnFlexRayMessage)message).AbsolutelyScheduledTiming.BaseCycle, ((IBnFlexRayMessage)message).AbsolutelyScheduledTiming.CycleRepetition, channel.Name), renderer);
-            return layout;
         }
         public void GenerateLayout()
         {
@@ -204,13 +203,13 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Fl
                         // the lower limits of these two scales. If either scale is missing, no
                         // checkbox is shown. If more than one scale matches the same text,
                         // SingleOrDefault throws.
-                        ICompuMethodCompuInternalToPhysCompuScale ACluLowerLimit = VariableComputation.CompuScales.SingleOrDefault(x => x.Item.ToLower().Equals("alive counter"));
+                        ICompuMethodCompuInternalToPhysCompuScale aliveCounterCompuScale = VariableComputation.CompuScales.SingleOrDefault(x => x.Item.ToLower().Equals("alive counter"));
                         ICompuMethodCompuInternalToPhysCompuScale TRCCompuScale = VariableComputation.CompuScales.SingleOrDefault(x => x.Item.ToLower().Equals("trc"));
-                        if (ACluLowerLimit != null && TRCCompuScale != null)
+                        if (aliveCounterCompuScale != null && TRCCompuScale != null)
                         {
                             renderer.AddLabel("AC Enabled");
                             layouter.Position.Offset(0, 1);
-                            renderer.AddCheckBox(aliveCounterSignal.TxVariableInfo.SourceSwitch, ACluLowerLimit.LowerLimit, TRCCompuScale.LowerLimit);
+                            renderer.AddCheckBox(aliveCounterSignal.TxVariableInfo.SourceSwitch, aliveCounterCompuScale.LowerLimit, TRCCompuScale.LowerLimit);
                             layouter.Position.Offset(1, -1);
                         }
                     }

@@ -59,13 +59,13 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Fl
 		{
 			// The cast assumes every physical signal here is a FlexRay signal; any other signal
 			// type throws InvalidCastException.
-			var _signal = (Internal.IBnFlexRayPhysicalSignal) signal;
+			var flexRaySignal = (Internal.IBnFlexRayPhysicalSignal) signal;
 
 			// A null or empty sub signal list adds nothing, so plain signals contribute only
 			// themselves.
-			if ((_signal.SubSignals != null) && (_signal.SubSignals.Count > 0))
+			if ((flexRaySignal.SubSignals != null) && (flexRaySignal.SubSignals.Count > 0))
 			{
-				foreach (Internal.IBnPhysicalSignal subSignal in _signal.SubSignals)
+				foreach (Internal.IBnPhysicalSignal subSignal in flexRaySignal.SubSignals)
 				{
 					list.Add(subSignal);
 				}

@@ -162,7 +162,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Ge
         {
             // Shows bytes 0 to length-1 in hex, one per column. For example, a length of 3 shows
             // items 0, 1 and 2. A length of zero or below adds no cells.
-            for (int i = length, byteCount = 1; byteCount <= i; byteCount++)
+            for (int byteCount = 1; byteCount <= length; byteCount++)
             {
                 renderer.AddAlphaNumericHexDisplay(RawBytes.Item(byteCount - 1));
                 tracker.IncrementHorizontalPosition();
@@ -282,7 +282,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Ge
                 {
                     names.Add(item.Name);
                     // The value-to-name mapping uses the converted value, not the raw value.
-                    values.Add((double)item.ConvertedValue);
+                    values.Add(item.ConvertedValue);
                 }
             }
             renderer.AddSourceSelectionDisplay(constVar, names, values);

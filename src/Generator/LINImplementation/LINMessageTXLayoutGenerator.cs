@@ -88,8 +88,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
         /// result is the same. A column type with no case produces no cell.
         /// </summary>
         public static void CreateSignalCell(IBnLINPhysicalSignal phySignal, SignalColumnType columnType, ILINSignalRowGenerator generator) {
-            SignalColumnType type = columnType;
-            switch (type) {
+            switch (columnType) {
                 case SignalColumnType.Name:
                     generator.GenerateName(phySignal);
                     return;
@@ -182,11 +181,11 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
         private void CreateRawData() {
             // True if either raw-byte mode is on. The name row is needed both for the editable
             // inputs and for the read-only display.
-            bool readOnlyEnabled = message.IsEnableTXReadOnlyRawBytes || message.IsEnableTXReadWriteRawBytes;
+            bool rawBytesEnabled = message.IsEnableTXReadOnlyRawBytes || message.IsEnableTXReadWriteRawBytes;
             bool hasVariableSwitch = message.TXVariableInfo.Switch != null && !string.IsNullOrEmpty(message.TXVariableInfo.Switch.TrcPath);
             // Raw rows are skipped when the raw byte list is missing or empty, so a message with
             // no bytes gets no raw section at all.
-            if (readOnlyEnabled && message.TXVariableInfo.RawBytes != null && message.TXVariableInfo.RawBytes.Count > 0) {
+            if (rawBytesEnabled && message.TXVariableInfo.RawBytes != null && message.TXVariableInfo.RawBytes.Count > 0) {
                 // When a switch exists, a switch column is placed before the bytes. The input row
                 // below repeats this, so its byte columns stay aligned under the names.
                 if (hasVariableSwitch) {

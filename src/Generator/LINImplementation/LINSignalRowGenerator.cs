@@ -88,11 +88,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.LI
                         .All(p => p.LowerLimitConverted.Equals(p.UpperLimitConverted)))
                 {
                     // Names and values come from the same enumeration order, so index i of both
-                    // lists describes the same pair. The Cast to double fails at run time if a
-                    // converted limit is not boxed as a double.
+                    // lists describes the same pair.
                     renderer.AddSourceSelectionBox(signal.TXVariableInfo.Constant,
                         Helper.Enumerate(signal.ValueNamePairs).Select(s => s.Name).ToList(),
-                        Helper.Enumerate(signal.ValueNamePairs).Select(s => s.LowerLimitConverted).Cast<double>().ToList());
+                        Helper.Enumerate(signal.ValueNamePairs).Select(s => s.LowerLimitConverted).ToList());
                 }
             }
         }

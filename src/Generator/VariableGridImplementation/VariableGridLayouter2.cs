@@ -91,9 +91,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Va
 
         private IMultiStateLEDCaption GetCaptionCell(ISplitCaptionElement e)
         {
-			IMultiStateLEDCaption c = e.Caption;
-
-            return c;
+            return e.Caption;
         }
 
 

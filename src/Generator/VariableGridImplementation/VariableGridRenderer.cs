@@ -312,8 +312,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Va
             item_values.Add(scale.LowerLimit);
             min_value = Math.Min(min_value, scale.LowerLimit);
 
-            string alias_str = scale.Item;
-            item_name.Add(alias_str);
+            item_name.Add(scale.Item);
           }
 
           if (scale.IsUpperLimitAvailable)
@@ -382,8 +381,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Va
           {
             item_values.Add(scale.LowerLimit);
 
-            string alias_str = scale.Item;
-            item_name.Add(alias_str);
+            item_name.Add(scale.Item);
           }
 
         }

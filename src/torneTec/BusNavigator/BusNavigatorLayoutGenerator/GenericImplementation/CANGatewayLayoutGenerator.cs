@@ -103,8 +103,8 @@ namespace torneTec.BusNavigator.BusNavigatorLayoutGenerator.GenericImplementatio
                 {
                     // Only the first filter decides whether the J1939 header is needed for this
                     // node.
-                    object _filter = filters.Item(0);
-                    if ((_filter is IBnGWJ1939Filter) && !J1939HeadersGenerated)
+                    object firstFilter = filters.Item(0);
+                    if ((firstFilter is IBnGWJ1939Filter) && !J1939HeadersGenerated)
                     {
                         var oldPosition = new Point(tracker.Position);
                         // Column 6 is the first column after the ECU, name, count, enable, ID and
