@@ -10,14 +10,14 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
     /// </summary>
     public abstract class BnCaption : IBnCaptionInternal
     {
-        protected readonly IMultiStateLEDCaption ae;
+        protected readonly IMultiStateLEDCaption captionControl;
         protected readonly ISplitContainer parentContainer;
 
         public abstract BusCaptionType Type { get; }
 
         protected BnCaption(IMultiStateLEDCaption caption, ISplitContainer parentContainer)
         {
-            ae = caption;
+            captionControl = caption;
             this.parentContainer = parentContainer;
         }
 

@@ -134,7 +134,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                     // The delegate points back at this same accessor, so the marshalled call
                     // re-enters it on the user interface thread, where InvokeRequired is false and
                     // the else branch does the actual read.
-                    return (double)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -169,7 +169,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<double>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<double>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_OffValueSource");
-                    return (double)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -198,7 +198,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<double>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<double>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_OnValueConverted");
-                    return (double)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -227,7 +227,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<double>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<double>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_OffValueConverted");
-                    return (double)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -256,7 +256,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<string>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<string>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_Text");
-                    return (string)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -288,7 +288,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                     // The main variable crosses as a plain object so COM clients can pass whatever
                     // variable reference the cell accepts. Any null or type handling is left to
                     // the internal implementation.
-                    return (object)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -324,7 +324,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                     // The internal property is cast to the COM-facing conversion interface. The
                     // object it returns must implement IViCustomValueConversion, or the cast
                     // throws.
-                    return (IViCustomValueConversion)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -340,7 +340,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<IViDisplaySettingsAndFormats>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<IViDisplaySettingsAndFormats>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_DisplaySettings");
-                    return (IViDisplaySettingsAndFormats)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -356,7 +356,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<IViValueAdjustmentAndIncrements>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<IViValueAdjustmentAndIncrements>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_ValueAdjustment");
-                    return (IViValueAdjustmentAndIncrements)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -376,7 +376,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<object>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<object>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_Value");
-                    return (object)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -405,9 +405,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<WriteMode>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<WriteMode>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_WriteMode");
-                    // The result of Call comes back as object and is unboxed here. The wrapper's
-                    // generic type must equal the property type, or the unboxing throws.
-                    return (WriteMode)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -440,7 +438,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<BusCellType>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<BusCellType>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_Type");
-                    return (BusCellType)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {
@@ -456,7 +454,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
                     var getMethod = (STAInvoker.STACallWrapper<int>)Delegate.CreateDelegate(typeof(STAInvoker.STACallWrapper<int>), this, "torneTec.ToolAutomation.ControlDeskNG.IBnCheckBoxCell.get_Index");
-                    return (int)m_STAInvoker.Call(getMethod);
+                    return m_STAInvoker.Call(getMethod);
                 }
                 else
                 {

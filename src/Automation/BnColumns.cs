@@ -36,8 +36,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// <returns></returns>
         public IBnColumnInternal Add()
         {
-            IColumn c = columns.Add();
-            return new BnColumn(c, this);
+            return new BnColumn(columns.Add(), this);
         }
 
         /// <summary>
@@ -90,8 +89,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// <returns></returns>
         public IBnColumnInternal AddAt(int Index)
         {
-            IColumn c = columns.Insert(Index);
-            return new BnColumn(c, this);
+            return new BnColumn(columns.Insert(Index), this);
         }
 
         /// <summary>
@@ -101,8 +99,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// <returns></returns>
         public IBnColumnInternal Item(int Index)
         {
-            IColumn c = columns.Get(Index);
-            return new BnColumn(c, this);
+            return new BnColumn(columns.Get(Index), this);
         }
 
         /// <summary>

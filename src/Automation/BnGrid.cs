@@ -28,9 +28,9 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// </summary>
         public override bool Equals(object obj)
         {
-            BnGrid objA = obj as BnGrid;
-            if (objA != null)
-                return _grid.Equals(objA._grid);
+            BnGrid other = obj as BnGrid;
+            if (other != null)
+                return _grid.Equals(other._grid);
             return base.Equals(obj);
         }
 
@@ -283,7 +283,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 {
                     // Re-enters this same explicit member on the UI thread. There InvokeRequired
                     // is false, so the call takes the direct branch instead of recursing again.
-                    return (IBnRows)m_STAInvoker.Call(new STAInvoker.STACallWrapper<IBnRows>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Rows));
+                    return m_STAInvoker.Call(new STAInvoker.STACallWrapper<IBnRows>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Rows));
                 }
                 else
                 {
@@ -300,7 +300,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    return (IBnColumns)m_STAInvoker.Call(new STAInvoker.STACallWrapper<IBnColumns>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Columns));
+                    return m_STAInvoker.Call(new STAInvoker.STACallWrapper<IBnColumns>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Columns));
                 }
                 else
                 {
@@ -332,7 +332,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    return (bool)m_STAInvoker.Call(new STAInvoker.STACallWrapper<bool>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).CaptionEnabled));
+                    return m_STAInvoker.Call(new STAInvoker.STACallWrapper<bool>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).CaptionEnabled));
                 }
                 else
                 {
@@ -360,7 +360,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    return (bool)m_STAInvoker.Call(new STAInvoker.STACallWrapper<bool>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).ColumnHeadersVisible));
+                    return m_STAInvoker.Call(new STAInvoker.STACallWrapper<bool>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).ColumnHeadersVisible));
                 }
                 else
                 {
@@ -386,7 +386,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    return (bool)m_STAInvoker.Call(new STAInvoker.STACallWrapper<bool>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Visible));
+                    return m_STAInvoker.Call(new STAInvoker.STACallWrapper<bool>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Visible));
                 }
                 else
                 {
@@ -412,7 +412,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    return (int)m_STAInvoker.Call(new STAInvoker.STACallWrapper<int>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Height));
+                    return m_STAInvoker.Call(new STAInvoker.STACallWrapper<int>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Height));
                 }
                 else
                 {
@@ -440,7 +440,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    return (int)m_STAInvoker.Call(new STAInvoker.STACallWrapper<int>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Index));
+                    return m_STAInvoker.Call(new STAInvoker.STACallWrapper<int>(() => ((torneTec.ToolAutomation.ControlDeskNG.IBnGrid)this).Index));
                 }
                 else
                 {

@@ -199,10 +199,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         public int IndexOf(IGrid g)
         {
             int index = 0;
-            foreach (var i in Containers)
+            foreach (var container in Containers)
             {
                 // Compares by reference against each container's First slot.
-                if (i.First == g)
+                if (container.First == g)
                     return index;
                 index++;
             }

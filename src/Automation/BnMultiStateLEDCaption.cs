@@ -92,8 +92,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
 		/// The caption must be non-null and must also be an IVariableAccessCell with a
 		/// VariableManager.
 		/// </summary>
-		public BnMultiStateLEDCaption(IMultiStateLEDCaption caption, torneTec.Visualization.Instruments.VariableGrid.API.ISplitContainer c)
-			: base(caption, c)
+		public BnMultiStateLEDCaption(IMultiStateLEDCaption caption, torneTec.Visualization.Instruments.VariableGrid.API.ISplitContainer parentContainer)
+			: base(caption, parentContainer)
 		{
 			this.caption = caption;
 			// Both this field and DisplaySettings assume the caption also implements

@@ -26,9 +26,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    // The result is cast to IBnCells so the client gets the COM interface of the
-                    // new cells wrapper.
-                    var callWrapper = new STAInvoker.STACallWrapper<IBnCells>(delegate { return (IBnCells)((IBnRow)this).Cells; });
+                    var callWrapper = new STAInvoker.STACallWrapper<IBnCells>(delegate { return ((IBnRow)this).Cells; });
                     return this.m_STAInvoker.Call(callWrapper);
                 }
                 else

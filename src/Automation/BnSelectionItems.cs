@@ -150,10 +150,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// Matches by Equals on the underlying entry, so the first equal entry wins if duplicates
         /// exist.
         /// </summary>
-        private int IndexOf(ISelectionItem i)
+        private int IndexOf(ISelectionItem item)
         {
             for(int index=0;index<items.Count;++index)
-                if (items.Item(index).Equals(i))
+                if (items.Item(index).Equals(item))
                     return index;
             // Should not occur
             return -1;

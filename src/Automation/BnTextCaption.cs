@@ -26,8 +26,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// </summary>
         private STAInvoker m_STAInvoker = new STAInvoker();
 
-        public BnTextCaption(GridAPI.IMultiStateLEDCaption caption, GridAPI.ISplitContainer c)
-            : base(caption, c)
+        public BnTextCaption(GridAPI.IMultiStateLEDCaption caption, GridAPI.ISplitContainer parentContainer)
+            : base(caption, parentContainer)
         {
         }
 
@@ -50,11 +50,11 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         {
             get
             {
-                return this.ae.Text;
+                return this.captionControl.Text;
             }
             set
             {
-                this.ae.Text = value;
+                this.captionControl.Text = value;
             }
         }
 
@@ -64,14 +64,14 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
         /// </summary>
         public int BackColor
         {
-            get { return this.ae.BackColor.Convert(); }
-            set { this.ae.BackColor = value.Convert(); }
+            get { return this.captionControl.BackColor.Convert(); }
+            set { this.captionControl.BackColor = value.Convert(); }
         }
 
         public int ForeColor
         {
-            get { return this.ae.ForeColor.Convert(); }
-            set { this.ae.ForeColor = value.Convert(); }
+            get { return this.captionControl.ForeColor.Convert(); }
+            set { this.captionControl.ForeColor = value.Convert(); }
         }
         #endregion
 

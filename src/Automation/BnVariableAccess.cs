@@ -39,14 +39,14 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             get
             {
                 object result = null;
-                var obj = variableManager as ISupportsMainVariableInternal;
-                if (obj != null) result = obj.MainVariable;
+                var mainVariableAccess = variableManager as ISupportsMainVariableInternal;
+                if (mainVariableAccess != null) result = mainVariableAccess.MainVariable;
                 return result;
             }
             set
             {
-                var obj = variableManager as ISupportsMainVariableInternal;
-                if (obj != null) obj.MainVariable = value;
+                var mainVariableAccess = variableManager as ISupportsMainVariableInternal;
+                if (mainVariableAccess != null) mainVariableAccess.MainVariable = value;
             }
         }
 
@@ -69,8 +69,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
             get
             {
                 object result = null;
-                var obj = variableManager as IValueAccessAsObject;
-                if (obj != null) result = obj.Value;
+                var valueAccess = variableManager as IValueAccessAsObject;
+                if (valueAccess != null) result = valueAccess.Value;
                 return result;
             }
             // The notification hooks are called in the order start, changed, end, and the end hook
@@ -82,8 +82,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Automation
                 // variable throws here and the value is never written.
                 IVaVariableInfo varInfo = variableManager.MainVariable.GetVariableInfo();
 
-                var obj = variableManager as IValueAccessAsObject;
-                if (obj != null) obj.Value = value;
+                var valueAccess = variableManager as IValueAccessAsObject;
+                if (valueAccess != null) valueAccess.Value = value;
                 OnValueChanged(this, new EventArgs());
                 OnEndValueChangeInternal(this, new EventArgs());
             }
