@@ -47,13 +47,13 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
         public virtual void GenerateLayout()
         {
             LinearVerticalLayout layout = CreateLayout(tracker, renderer, message);
-            IBnVariable mSensor = Helper.GetControllerInfo(message);
+            IBnVariable controllerInfo = Helper.GetControllerInfo(message);
             // With a controller variable that has a trace path, the header carries a red/green
             // status LED; otherwise it is a plain caption with the same text.
-            if ((mSensor != null) && !string.IsNullOrEmpty(mSensor.TrcPath))
+            if ((controllerInfo != null) && !string.IsNullOrEmpty(controllerInfo.TrcPath))
             {
                 // The identifier is shown in upper-case hex, for example 291 appears as 123.
-                layout.NewGroup(new Common.MultiStateLEDCaptionParams(mSensor, string.Format(Properties.Resources.DISPLAYNAME_CAN_RX_LAYOUT, this.message.Name, ((IBnMessage)this.message).ID.ToString("X")), Configuration.BinaryColorSchema.Red_Green, Helper.GetCommMatrixVarValue(message)));
+                layout.NewGroup(new Common.MultiStateLEDCaptionParams(controllerInfo, string.Format(Properties.Resources.DISPLAYNAME_CAN_RX_LAYOUT, this.message.Name, ((IBnMessage)this.message).ID.ToString("X")), Configuration.BinaryColorSchema.Red_Green, Helper.GetCommMatrixVarValue(message)));
             }
             else
             {

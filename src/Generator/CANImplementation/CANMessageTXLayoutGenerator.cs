@@ -329,10 +329,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
 				if (varSwitch != null)
 				{
                     string varType = bnTxVariableInfo.Var.Type;
-					List<string> list = ObjectModelHelper.GetList(varSwitch);
+					List<string> variationNames = ObjectModelHelper.GetList(varSwitch);
 					// One selection value is produced per variation switch entry, so labels and
 					// values stay the same length.
-					List<double> list1 = ObjectModelHelper.GetVarSwitchValue(varSwitch.Count);
+					List<double> variationValues = ObjectModelHelper.GetVarSwitchValue(varSwitch.Count);
 
                     // The check ignores case and looks for "input" anywhere in the type. An input
                     // type gets an editable selection box; any other type gets a read-only
@@ -341,13 +341,13 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
                     {
                         renderer.AddLabel(Resources.DISPLAYNAME_CANMessageTXLayoutGenerator_CreateVaritionInsts_Message_Variations);
                         tracker.IncrementVerticalPosition();
-                        renderer.AddSelectionBox(bnTxVariableInfo.Var, list, list1);
+                        renderer.AddSelectionBox(bnTxVariableInfo.Var, variationNames, variationValues);
                     }
                     else
                     {
                         renderer.AddLabel(Resources.DISPLAYNAME_CANMessageTXLayoutGenerator_CreateVaritionInsts_Message_Variations);
                         tracker.IncrementVerticalPosition();
-                        renderer.AddSelectionDisplay(bnTxVariableInfo.Var, list, list1);
+                        renderer.AddSelectionDisplay(bnTxVariableInfo.Var, variationNames, variationValues);
                     }
 				}
 			}

@@ -74,24 +74,24 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.CA
             // enabled.
             if (phySignal.IsConstantInputEnabled && phySignal.TXVariableInfo.Constant != null)
             {
-                int l;
-                double f;
+                int length;
+                double factor;
                 // Free-raw input is one byte with factor 1; otherwise the signal's bit length and
                 // factor apply.
                 if (freeRaw)
                 {
-                    l = 8;
-                    f = 1;
+                    length = 8;
+                    factor = 1;
                 }
                 else
                 {
-                    l = phySignal.Length;
+                    length = phySignal.Length;
                     var min = phySignal.absMin;
                     var max = phySignal.absMax;
-                    f = phySignal.Factor;
+                    factor = phySignal.Factor;
                 }
 
-                detail.CreateConstantInput(phySignal.TXVariableInfo.Constant, l, f);
+                detail.CreateConstantInput(phySignal.TXVariableInfo.Constant, length, factor);
             }
         }
         public void GenerateVNPSelection(IBnCANPhysicalSignal phySignal)

@@ -139,8 +139,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
             // A fixed en-US culture keeps the hex digits the same on every machine culture. "X"
             // gives uppercase hex with no padding, so 291 becomes "0x123".
             NumberFormatInfo numberFormatInfo = new CultureInfo("en-US", false).NumberFormat;
-            string messageIdStr = "0x" + messageID.ToString("X", numberFormatInfo) ;
-            return messageIdStr;
+            return "0x" + messageID.ToString("X", numberFormatInfo);
         }
 
         /// <summary>
@@ -151,10 +150,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         /// <returns></returns>
         public static String GetMssageLayoutCaptionName(string messageName, uint messageID)
         {
-            string layoutCaptionName = string.Empty;
-
-            layoutCaptionName = MsgLayoutCaptionName(messageName, messageID);
-            return layoutCaptionName;
+            return MsgLayoutCaptionName(messageName, messageID);
         }
 
         /// <summary>
@@ -164,10 +160,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         /// <returns></returns>
         public static string GetTXStatusLayoutCaptionName(string databaseName)
         {
-            string layoutCaptionName = string.Empty;
-
-            layoutCaptionName = "_all_msg_" + databaseName;
-            return layoutCaptionName;
+            return "_all_msg_" + databaseName;
         }
 
         /// <summary>
@@ -323,11 +316,9 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         public static double GetCommMatrixVarValue(IBnMessage bnMessage)
         {
             // GetParent can return null here, and nothing is checked before VariationValue is
-            // read. The -1 starting value is always overwritten when this returns.
-            double value = -1;
+            // read.
             IBnCommunicationMatrix matrix = GetParent<IBnCommunicationMatrix>(bnMessage);
-            value = Convert.ToDouble(matrix.VariationValue);
-            return value;
+            return Convert.ToDouble(matrix.VariationValue);
         }
 
         /// <summary>
@@ -353,10 +344,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         /// <returns>TRC path info</returns>
         public static string GetCommMatrixTRCPathInfo(ICANMessage bnMessage, string instName)
         {
-            string value = string.Empty;
             IBnCommunicationMatrix matrix = GetParent<IBnCommunicationMatrix>(bnMessage);
-            value = GetCommMatrixTRCPathInfo(matrix, instName);
-            return value;
+            return GetCommMatrixTRCPathInfo(matrix, instName);
         }
 
         /// <summary>
@@ -696,19 +685,16 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         /// <param name="bnMessage"></param>
         public static bool IsGatewaySourcePresent(ICANMessage bnMessage)
         {
-            bool isGatewaySource = false;
-
             // Uses the outermost communication matrix. A message with no matrix counts as having
             // no gateway source.
             IBnCommunicationMatrix commMatrix = GetParent<IBnCommunicationMatrix>(bnMessage);
 
             if (commMatrix == null)
             {
-                return isGatewaySource;
+                return false;
             }
 
-            isGatewaySource = commMatrix.IsGatewayEnabled;
-            return isGatewaySource;
+            return commMatrix.IsGatewayEnabled;
         }
 
         /// <summary>
@@ -717,15 +703,11 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
         /// <param name="physicalSignal"></param>
         public static bool IsGatewayPresent(IBnPhysicalSignal physicalSignal)
         {
-            bool isGateway = false;
-
             // Names are compared ignoring case. The signal has a gateway if any of its data
             // sources matches either name.
             string[] dataSourceNames = new string[2] { "Input/Gateway", "Constant/Gateway" };
 
-            isGateway = CheckDataSources(physicalSignal.DataSources, dataSourceNames);
-
-            return isGateway;
+            return CheckDataSources(physicalSignal.DataSources, dataSourceNames);
         }
 
         /// <summary>
@@ -950,7 +932,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Generator.Co
             {
                 // The computed name is not used. The only effect is that exceptions from building
                 // the name reach the caller.
-                string layoutCaptionName = GetLayoutName(bnMessage, direction);
+                GetLayoutName(bnMessage, direction);
             }
             catch 
             {
