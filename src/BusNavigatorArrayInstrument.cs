@@ -315,21 +315,20 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             // An empty tab is reused before a new one is added, so dropping several items fills a
             // free tab first and only then grows the tab list. AddNew's result is cast without a
             // check; it relies on SubInstruments holding only IBusNavigatorInstrument items.
-            IBusNavigatorInstrument instrument = SearchUnconnectedSubInstrument() ??
+            return SearchUnconnectedSubInstrument() ??
                 (IBusNavigatorInstrument)SubInstruments.AddNew();
-            return instrument;
         }
 
         private IBusNavigatorInstrument SearchUnconnectedSubInstrument()
         {
             // The active tab is tried first so that a drop lands in the tab the user is looking at
-            // if it is still unused. A BusInstrumentType of 0 marks a tab that has no view yet.
+            // if it is still unused. A BusInstrumentType of None marks a tab that has no view yet.
             if (ActiveSubInstrument != null)
             {
                 // This is a direct cast, unlike the "as" in the loop below, so an active tab of
                 // another type throws here instead of being skipped.
                 IBusNavigatorInstrument activeInstrument = (IBusNavigatorInstrument)ActiveSubInstrument;
-                if (activeInstrument.BusInstrumentType == 0)
+                if (activeInstrument.BusInstrumentType == BusInstrumentType.None)
                 {
                     return activeInstrument;
                 }
@@ -338,10 +337,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             // result tells the caller to add a new tab.
             for (int n = 0; n < SubInstruments.Count; n++)
             {
-                IBusNavigatorInstrument instr2 = SubInstruments.GetItem(n) as IBusNavigatorInstrument;
-                if (instr2 != null && instr2.BusInstrumentType == 0)
+                IBusNavigatorInstrument candidate = SubInstruments.GetItem(n) as IBusNavigatorInstrument;
+                if (candidate != null && candidate.BusInstrumentType == BusInstrumentType.None)
                 {
-                    return instr2;
+                    return candidate;
                 }
             }
             return null;
@@ -351,20 +350,20 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         // result and an empty result are both treated as "none of this kind". Keep this in step
         // with HandleDrop and HandleNonMessage, or drops will be accepted that open nothing, or
         // refused that would open a view.
-        private bool Accept(IDataObject obj)
+        private bool Accept(IDataObject data)
         {
             var service = BusNavigatorServiceProviderHelper.GetService();
-            var messageAccessors = service.GetAccessors<IBnMessage>(obj);
+            var messageAccessors = service.GetAccessors<IBnMessage>(data);
             if (messageAccessors != null && messageAccessors.Count() > 0)
             {
                 return true;
             }
-            var gatewayAccessors = service.GetAccessors<IBnGateway>(obj);
+            var gatewayAccessors = service.GetAccessors<IBnGateway>(data);
             if (gatewayAccessors != null && gatewayAccessors.Count() > 0)
             {
                 return true;
             }
-            var matrixAccessors = service.GetAccessors<IBnCommunicationMatrix>(obj);
+            var matrixAccessors = service.GetAccessors<IBnCommunicationMatrix>(data);
             if (matrixAccessors != null && matrixAccessors.Count() > 0)
             {
                 return true;

@@ -1339,7 +1339,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         {
             // The base of this menu comes from the parent instrument, so base.Parent must be a
             // ConnectableInstrument here.
-            ContextMenuStrip menu = ((ConnectableInstrument)base.Parent).GetContextMenuDragDrop(point, dragEventArgs);
+            ContextMenuStrip menu = ((InstrumentCore)((ConnectableInstrument)base.Parent)).GetContextMenuDragDrop(point, dragEventArgs);
 
             ContextMenuStrip menuToMerge = new ContextMenuStrip();
             ToolStripMenuItem replaceMenuItem = new ToolStripMenuItem("Replace");

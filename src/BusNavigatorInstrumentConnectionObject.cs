@@ -459,10 +459,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
 			try
 			{
 				IVaVariableInfo vInfo = VarAccessManager.GetVariableInfo(variable);
-				IVaVariableAccessor currentAccessor =
-					VarAccessManager.GetVariableAccessor(vInfo, VaVariableAccessType.VaReadVariable);
-
-				return currentAccessor;
+				return VarAccessManager.GetVariableAccessor(vInfo, VaVariableAccessType.VaReadVariable);
 			}
 			catch (Exception)
 			{
@@ -559,14 +556,14 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
 
 			var varIsConnected = varManager.IsConnected;
 			// A non-null varInfo means a new link is being added; null means a disconnect.
-			var wasConnected = varInfo != null;
+			var addsConnection = varInfo != null;
 			// Start and end notifications are paired. The finally block closes each one that was
 			// opened, even if connecting throws.
 			if (varIsConnected)
 			{
 				this.OnStartConnectionModification(torneTec.Common.ConnectionModificationType.ConnectionModificationDelete);
 			}
-			if (wasConnected)
+			if (addsConnection)
 			{
 				this.OnStartConnectionModification(torneTec.Common.ConnectionModificationType.ConnectionModificationAdd);
 			}
@@ -581,7 +578,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
 				{
 					this.OnEndConnectionModification(torneTec.Common.ConnectionModificationType.ConnectionModificationDelete);
 				}
-				if (wasConnected)
+				if (addsConnection)
 				{
 					this.OnEndConnectionModification(torneTec.Common.ConnectionModificationType.ConnectionModificationAdd);
 				}

@@ -62,10 +62,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             // Grids and captions are collected before root is replaced, because both walks read
             // the old tree.
             var gridWrappers = new List<IGrid>();
-            GatherGridWrappersRecursivly(gridWrappers, (ISplitElement)root);
+            GatherGridWrappersRecursivly(gridWrappers, root);
 
             var captions = new List<MultiStateBackGroundLEDCaption>();
-            FindCaptionsRecursive(captions, (ISplitElement)root);
+            FindCaptionsRecursive(captions, root);
             
             var oldRoot = root;
             //This method does not require GUIs, thus it creates VariableGrids instead of GridControls.

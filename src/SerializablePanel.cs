@@ -37,7 +37,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
         /// Only the first child control is saved; any further children are dropped on
         /// serialization.
         /// </summary>
-        public void GetObjectData(SerializationInfo info, StreamingContext context) => info.AddValue("Control", Controls.Count > 0 ? Controls[0] as System.Windows.Forms.Control : null);
+        public void GetObjectData(SerializationInfo info, StreamingContext context) => info.AddValue("Control", Controls.Count > 0 ? Controls[0] : null);
 
         public InstrRegionType QueryHitPointEx(Point point)
         {

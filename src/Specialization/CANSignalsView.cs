@@ -38,8 +38,8 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
     /// null accessor list is rejected.
     /// </summary>
     protected override bool Accept(object clipBoard) {
-      IBusAccessManager serviceProvider = ServiceProviderHelper.GetService();
-      IEnumerable<IItemAccessor> accessors = serviceProvider.GetAccessors<IBnPhysicalSignal>((IDataObject)clipBoard);
+      IBusAccessManager accessManager = ServiceProviderHelper.GetService();
+      IEnumerable<IItemAccessor> accessors = accessManager.GetAccessors<IBnPhysicalSignal>((IDataObject)clipBoard);
       if (accessors != null && accessors.Count() > 0)
       {
         foreach (IItemAccessor accessor in accessors)
@@ -94,13 +94,13 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
 
             //add diff columns
             AddColumns(diff, comparer);
-            bool isSignalFreeRaw = ObjectModelHelper.IsFreeRawMessage(accessedMessage);
-            bool isMessageFreeRaw = ObjectModelHelper.IsFreeRawMessage((IBnMessage)signal.Parent);
+            bool isViewMessageFreeRaw = ObjectModelHelper.IsFreeRawMessage(accessedMessage);
+            bool isSignalMessageFreeRaw = ObjectModelHelper.IsFreeRawMessage((IBnMessage)signal.Parent);
             MessageTXElementGenerator elementGen = new MessageTXElementGenerator(renderer, grid);
 
             //insert first the headers
             grid.Position = new Point(0, -1);
-            CreateSignalHeaderRow(mergedConfig, new CANSignalHeaderRowGenerator(elementGen, renderer), isSignalFreeRaw, grid);
+            CreateSignalHeaderRow(mergedConfig, new CANSignalHeaderRowGenerator(elementGen, renderer), isViewMessageFreeRaw, grid);
 
             //add new row if needed
             if (position < Rows.Count)
@@ -108,7 +108,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
 
             // add new signal to the wished position
             grid.Position = new Point(0, position);
-            CreateSignalRow((IBnCANPhysicalSignal)signal, isMessageFreeRaw, mergedConfig, new CANSignalRowGenerator(renderer, elementGen), grid);
+            CreateSignalRow((IBnCANPhysicalSignal)signal, isSignalMessageFreeRaw, mergedConfig, new CANSignalRowGenerator(renderer, elementGen), grid);
             // A newly added message name column sits at index 0, so every existing signal row gets
             // that one cell filled from the top.
             if (diff.Contains(SignalColumnType.MessageName))

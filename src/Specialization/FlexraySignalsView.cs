@@ -43,10 +43,10 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
         /// </summary>
         protected override bool Accept(object clipBoard)
         {
-            IEnumerable<IItemAccessor> accessor = ServiceProviderHelper.GetService().GetAccessors<IBnPhysicalSignal>((System.Windows.Forms.IDataObject)clipBoard);
-            if ((accessor != null) && (accessor.Count() > 0))
+            IEnumerable<IItemAccessor> accessors = ServiceProviderHelper.GetService().GetAccessors<IBnPhysicalSignal>((System.Windows.Forms.IDataObject)clipBoard);
+            if ((accessors != null) && (accessors.Count() > 0))
             {
-                foreach (IItemAccessor item in accessor)
+                foreach (IItemAccessor item in accessors)
                 {
                     IBnPhysicalSignal signal = (IBnPhysicalSignal)item.Item;
                     if (signal == null)

@@ -95,9 +95,9 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
             List<string> tmpArray = (List<String>)info.GetValue("SignalAccessors", typeof(List<string>));
             signalAccessors = new List<IItemAccessor>(tmpArray.Count);
 
-            foreach (String sndr in tmpArray)
+            foreach (String serializationString in tmpArray)
             {
-                signalAccessors.Add(ServiceProviderHelper.GetService().GetAccessor(sndr));
+                signalAccessors.Add(ServiceProviderHelper.GetService().GetAccessor(serializationString));
             }
 
             signalsColumns = (List<SignalColumnType>)info.GetValue("Columns", typeof(List<SignalColumnType>));
@@ -133,7 +133,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
             info.AddValue("Columns", signalsColumns);
         }
 
-        #region IDisposeable
+        #region IDisposable
 
         /// <summary>
         /// Undoes the subscriptions made in InitDyn, so the grid does not keep this view alive
@@ -203,7 +203,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
 
         protected void ReconfigureColumns()
         {
-            List<SignalColumnType> columnsToInsert = signalsColumns;
+            List<SignalColumnType> oldColumns = signalsColumns;
 
             List<SignalColumnType> newColumns = new List<SignalColumnType>();
             SignalColumnComparer comparer = new SignalColumnComparer();
@@ -227,7 +227,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
             }
             // Only columns that are no longer needed are removed here. New columns are added
             // through AddColumns.
-            List<SignalColumnType> columnsToDelete = DragNDropHelper.GetDifference(columnsToInsert, newColumns);
+            List<SignalColumnType> columnsToDelete = DragNDropHelper.GetDifference(oldColumns, newColumns);
             IComparer<SignalColumnType> sorter = new SignalColumnComparer();
 
             foreach (SignalColumnType colType in columnsToDelete)
@@ -407,15 +407,15 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
         }
 
         /// <summary>
-        /// Returns the index of the first column that sorts after i, or the count when none does.
+        /// Returns the index of the first column that sorts after columnType, or the count when none does.
         /// This keeps signalsColumns ordered by the comparer.
         /// </summary>
-        protected int FindInsertionPosition(SignalColumnType i, IComparer<SignalColumnType> comparer)
+        protected int FindInsertionPosition(SignalColumnType columnType, IComparer<SignalColumnType> comparer)
         {
             int position = 0;
             foreach (SignalColumnType colType in signalsColumns)
             {
-                if (comparer.Compare(colType, i) > 0)
+                if (comparer.Compare(colType, columnType) > 0)
                 {
                     return position;
                 }
@@ -430,12 +430,12 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument.Specializati
         /// <summary>
         /// Returns -1 when the column type is not present.
         /// </summary>
-        protected int FindDeletetionPosition(SignalColumnType i, IComparer<SignalColumnType> comparer)
+        protected int FindDeletetionPosition(SignalColumnType columnType, IComparer<SignalColumnType> comparer)
         {
             int position = 0;
             foreach (SignalColumnType colType in signalsColumns)
             {
-                if (comparer.Compare(colType, i) == 0)
+                if (comparer.Compare(colType, columnType) == 0)
                 {
                     return position;
                 }
