@@ -149,7 +149,7 @@ namespace torneTec.Visualization.Instruments.BusNavigatorInstrument
             {
                 // Group titles match those used by CANGatewayLayoutGenerator, so imported and
                 // generated gateway panels look the same.
-                layout.NewGroup(i == 0 ? CANGatewayLayoutGenerator._canBusCanBus : CANGatewayLayoutGenerator._canBusCanBus2, Color.Blue, Color.White);
+                layout.NewGroup(i == 0 ? CANGatewayLayoutGenerator.CanBus1ToCanBus2 : CANGatewayLayoutGenerator.CanBus2ToCanBus1, Color.Blue, Color.White);
                 var gridWrapper = (GridWrapper)gridWrappers[i];
                 //Gateway only uses the gridWrappers Grid
                 var gwGrid = gridWrapper.Grid;

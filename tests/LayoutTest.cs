@@ -116,7 +116,7 @@ namespace BusNavigatorInstrument.Tests
             {
                 Assert.Equal(BusInstrumentType.Gateway, tab.BusInstrumentType);
                 Assert.Equal(new[] { "g1", "g2" }, Walk(tab.RootElement).OfType<IGrid>().Select(g => FirstText(g)));
-                Assert.Equal(new[] { CANGatewayLayoutGenerator._canBusCanBus, CANGatewayLayoutGenerator._canBusCanBus2 }, Captions(tab));
+                Assert.Equal(new[] { CANGatewayLayoutGenerator.CanBus1ToCanBus2, CANGatewayLayoutGenerator.CanBus2ToCanBus1 }, Captions(tab));
             }
         }
 

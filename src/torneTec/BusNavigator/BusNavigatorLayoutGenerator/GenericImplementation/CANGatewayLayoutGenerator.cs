@@ -19,8 +19,8 @@ namespace torneTec.BusNavigator.BusNavigatorLayoutGenerator.GenericImplementatio
         /// Also used by LegacyLayoutImporter as group titles, so changing the text changes imported
         /// panels as well.
         /// </summary>
-        public const string _canBusCanBus = "CAN Bus 1 ==> CAN Bus 2";
-        public const string _canBusCanBus2 = "CAN Bus 1 <== CAN Bus 2";
+        public const string CanBus1ToCanBus2 = "CAN Bus 1 ==> CAN Bus 2";
+        public const string CanBus2ToCanBus1 = "CAN Bus 1 <== CAN Bus 2";
         private IBnGateway m_Gateway;
         private IRenderer m_Creator;
         /// <summary>
@@ -65,7 +65,7 @@ namespace torneTec.BusNavigator.BusNavigatorLayoutGenerator.GenericImplementatio
         public void GenerateLayout()
         {
             var layout = CreateLayout(tracker, m_Creator);
-            layout.NewGroup(_canBusCanBus, Color.Blue, Color.White);
+            layout.NewGroup(CanBus1ToCanBus2, Color.Blue, Color.White);
 
             IBnGWNetworkNodes leftNodes = GetLeftNetworkNodes();
 
@@ -76,7 +76,7 @@ namespace torneTec.BusNavigator.BusNavigatorLayoutGenerator.GenericImplementatio
             tracker.InitPosition();
             CreateNetworkNodes(leftNodes);
 
-            layout.NewGroup(_canBusCanBus2, Color.Blue, Color.White);
+            layout.NewGroup(CanBus2ToCanBus1, Color.Blue, Color.White);
 
             IBnGWNetworkNodes rightNodes = GetRightNetworkNodes();
 
